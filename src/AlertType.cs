@@ -1,0 +1,11 @@
+/// <summary>
+/// REWARD is 3 here but 2 in AlertButtonType; map by name.
+/// </summary>
+public enum AlertType
+{
+    NOTICE,
+    ERROR,
+    SHOP,
+	REWARD,
+	LEVEL_UP,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// NONE is -1, so CASH is 0 and COUNT is 3, the real reward count.
+/// </summary>
+public enum RewardType
+{
+    NONE = -1,
+	CASH,	
+	GOLD,
+	TICKET,
+	
+	COUNT,
+}

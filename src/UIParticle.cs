@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class UIParticle : MonoBehaviour 
+{
+	private ParticleSystemRenderer m_renderer;
+	
+	/// <summary>
+	/// Draws the particles in the queue where the enclosing UIPanel begins, so they sort with that
+	/// panel's widgets.
+	/// </summary>
+	void Awake()
+	{
+		m_renderer = GetComponent<ParticleSystemRenderer>();
+		int sortOrder = GetComponentInParent<UIPanel>().startingRenderQueue;		
+		string k = GetComponentInParent<UIPanel>().gameObject.name;
+		
+		// The shared material changes for every renderer that uses it, not just this one.
+		m_renderer.sharedMaterial.renderQueue = sortOrder;
+	}
+}
