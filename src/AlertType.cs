@@ -3,6 +3,7 @@
 /// </summary>
 public enum AlertType
 {
+    None = -1,
     NOTICE,
     ERROR,
     SHOP,

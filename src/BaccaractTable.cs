@@ -2,11 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BaccaratTableCmd;
-using cc;
-using cc.bingo;
-using cc.pokdeng;
-using XenosTableCmd;
 
 public class BaccaractTable : MonoBehaviour
 {

@@ -132,10 +132,8 @@ public class BettingTrioView : MonoBehaviour {
                     }
                 }
 
-                BET_UNIT _betObj;
-                // Passes the field selectedNumber (0-based) while the dividend lookup uses 1-based
-                // horse numbers.
-                _betObj = UserData.instance.GetBettingData(RootData.instance.m_CurrentRaceData.endDate, selectedNumber, _secondButtonNumber, _thirdButtonNumber);
+                BettingData _betObj;
+                _betObj = UserData.instance.GetBettingData(RootData.instance.m_CurrentRaceData.endDate, selectNumber + 1, _secondButtonNumber, _thirdButtonNumber);
 
                 if (_betObj == null) _trioItem.isItemBetted = false;
                 else _trioItem.isItemBetted = true;

@@ -20,10 +20,7 @@ public enum ENTER_VIEW_TYPE
 	VIP_POPUP,
 	VIP_LEVEL_UP,
 	
-	/// <summary>
-	/// AD equals VIP_LEVEL_UP (both 14), so a switch cannot take both; COUNT is 15.
-	/// </summary>
-	AD = VIP_LEVEL_UP,
+	AD,
 
 	COUNT
 }

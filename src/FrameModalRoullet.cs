@@ -307,8 +307,8 @@ public class FrameModalRoullet : FrameBase
 
         BaseSingleton<MgrSound>.Instance.PlaySound(CommonSound.COMMON_CLICK_3, SoundLayer.Popup);
 
-        panelCouponControl.transform.FindChild("BtnSpin").GetComponent<UIButton>().enabled = false;
-        panelCouponControl.transform.FindChild("BtnSpin").GetComponent<UIButton>().state = UIButtonColor.State.Disabled;
+        panelCashConrol.transform.FindChild("BtnSpin").GetComponent<UIButton>().enabled = false;
+        panelCashConrol.transform.FindChild("BtnSpin").GetComponent<UIButton>().state = UIButtonColor.State.Disabled;
 
         MachineCash.OnSpin(cashBetCount);
     }

@@ -66,7 +66,7 @@ internal class GameLogManager : MonoBehaviour {
         
     }
 
-    public void log(string key, long addValue) {
+    public void log(string key, long addValue = 1) {
 
         if (key.Equals("into_bronze_class")) {
 
@@ -591,7 +591,7 @@ internal class GameLogManager : MonoBehaviour {
 
     public void deleteGameLog() {
 
-        PlayerPrefs.DeleteKey("prefs_game_log");
+        PlayerPrefs.DeleteKey(UserData.LOCAL_GAME_LOG);
         instance.data = new LogData();
 
     }

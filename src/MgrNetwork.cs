@@ -194,7 +194,7 @@ public class MgrNetwork : MonoBehaviour
             case (ushort)EN_PROTOCOL.C2S_LOGIN_USER_INFO:
             case (ushort)EN_PROTOCOL.C2S_LOGIN_CREATE:
             case (ushort)EN_PROTOCOL.C2S_LOGIN_GAME:
-            case (ushort)EN_PROTOCOL.C2S_LOGIN_GUEST:
+            case (ushort)EN_PROTOCOL.C2S_LOGIN_GUEST_CREATE:
             case (ushort)EN_PROTOCOL.C2S_UPDATE_USER_INFO:
             {
                 m_usSendProtocolForAck  = usC2SProtocol;
@@ -243,7 +243,7 @@ public class MgrNetwork : MonoBehaviour
                 }
                 break;
             }
-            case (ushort)EN_PROTOCOL.C2S_LOGIN_GUEST:
+            case (ushort)EN_PROTOCOL.C2S_LOGIN_GUEST_CREATE:
             {
                 if (usS2CProtocol == (ushort)EN_PROTOCOL.S2C_LOGIN_GUEST_CREATE)
                 {

@@ -28,7 +28,7 @@ static internal class PacketDefine
     public const ushort INVALID_USINT = ushort.MaxValue;
 }
 
-static internal class PacketProtcol
+static internal class EN_PROTOCOL
 {
 	/// <summary>
 	/// C2S_TEST and S2C_TEST share 0x5001, so IDs are unique only within one direction.

@@ -214,7 +214,7 @@ public class PlayLogManager : MonoBehaviour {
 
     public void deletePlayLog() {
 
-        PlayerPrefs.DeleteKey("prefs_play_log");
+        PlayerPrefs.DeleteKey(UserData.LOCAL_PLAY_LOG);
         instance.data = new PlayLogData();
 
     }

@@ -4,6 +4,7 @@
 public enum RacingState
 {
 	Wait,	// 대기
+	Ready = Wait,
 	Run,	// 경주중
 	Goal,	// 경주 완료
 	Replay,	// 재생

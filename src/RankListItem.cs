@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SimpleJson;
 using Facebook.Unity;
 using LitJson;
 using UnityEngine.Assertions;

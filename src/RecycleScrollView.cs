@@ -31,7 +31,7 @@ public class RecycleScrollView : MonoBehaviour
 	/// Fills rows for data indices from startIndex, but never past index m_viewSize - 1, and the
 	/// rows are laid out from slot 0 by ResetPosition.
 	/// </summary>
-	public void Init(ArrayList dataList, int startIndex)
+	public void Init(ArrayList dataList, int startIndex = 0)
 	{
 		// Must come first: it destroys old rows and sets m_viewSize, which the loop below uses.
 		InitPool();

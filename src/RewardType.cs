@@ -5,6 +5,7 @@ public enum RewardType
 {
     NONE = -1,
 	CASH,	
+	GEM = CASH,	// 캐쉬가 보석 재화
 	GOLD,
 	TICKET,
 	

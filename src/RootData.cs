@@ -32,7 +32,7 @@ public class RootData : MonoBehaviour
 	}
 
 	// 현재 Scene
-	public SceneType m_currentScene = SceneType.Entry;
+	public SceneType m_currentScene = SceneType.ENTRY;
 
 	// Scene Data
 	public RootEntry m_RootEntry = null;
@@ -56,7 +56,7 @@ public class RootData : MonoBehaviour
 	public List<NoticeData> m_listNoticeData = new List<NoticeData>();
 
     // Play Log Data
-    public PlayLogData m_targetPlayerInfoData = null;
+    public PlayLogData m_targetPlayerInfoData;
     
     public EventData m_eventData = new EventData();
 
@@ -117,7 +117,7 @@ public class RootData : MonoBehaviour
 	public void ShowAlert(string title, string message, AlertButtonType buttonType, Action confirm = null, Action cancel = null)
 	{
 		// Alerts go to the entry scene while it is active and to the main view otherwise.
-		if (m_currentScene == SceneType.Entry)
+		if (m_currentScene == SceneType.ENTRY)
 		{
 			m_RootEntry.ShowAlert(title, message, buttonType, confirm, cancel);
 		}
@@ -1352,7 +1352,7 @@ public class RootData : MonoBehaviour
                 cash["amount"].Count != RoulletDefine.CELL_COUNT ||
                 cash["rate"].Count != RoulletDefine.CELL_COUNT)
             {
-                Debug.LogError("[CashRoullet] type:  " + cash["type"].Count + " / amout: " + cash["amout"].Count + " / " + cash["rate"].Count);
+                Debug.LogError("[CashRoullet] type:  " + cash["type"].Count + " / amout: " + cash["amount"].Count + " / " + cash["rate"].Count);
                 return;
             }
             for (int i = 0; i < RoulletDefine.CELL_COUNT; i++)
@@ -1374,7 +1374,7 @@ public class RootData : MonoBehaviour
                 ticket["amount"].Count != RoulletDefine.CELL_COUNT ||
                 ticket["rate"].Count != RoulletDefine.CELL_COUNT)
             {
-                Debug.LogError("[TicketRoullet] type:  " + ticket["type"].Count + " / amout: " + ticket["amout"].Count + " / " + ticket["rate"].Count);
+                Debug.LogError("[TicketRoullet] type:  " + ticket["type"].Count + " / amout: " + ticket["amount"].Count + " / " + ticket["rate"].Count);
                 return;
             }
             for (int i = 0; i < RoulletDefine.CELL_COUNT; i++)
@@ -1597,7 +1597,7 @@ public class RootData : MonoBehaviour
         return (long)((ServerTime - m_jackpotStartTime) / (m_jackpotEndTime - m_jackpotStartTime) * m_jackpotBaseGold);
     }
 
-    public void LoadJackpotResetTime(Action complete)
+    public void LoadJackpotResetTime(Action complete = null)
     {
         Action<JsonData> callback = (JsonData data) =>
         {

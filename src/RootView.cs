@@ -191,7 +191,7 @@ public class RootView : RootBase
 		{
 			AttachFrame(FRAME_NAME.ModalVipLevelUp);
 		}
-		else if(type == ENTER_VIEW_TYPE.VIP_LEVEL_UP)
+		else if(type == ENTER_VIEW_TYPE.AD)
 		{
 			SetMenuType(-1);
 			m_AdPlayer.SendMessage("PlayAD");
@@ -534,7 +534,7 @@ public class RootView : RootBase
 		// The level row's exp is the total needed to finish this level, so exp - requireExp is
 		// where the level starts. With exp 1000, requireExp 400 and 750 held, progress is 150 and
 		// the fill is 0.375.
-		float currentLevelExp = UserData.instance.mExp - (UserData.instance.MyLevelTableData.exp - UserData.instance.MyLevelTableData.requireExp);
+		float currentLevelExp = (float)(UserData.instance.mExp - (UserData.instance.MyLevelTableData.exp - UserData.instance.MyLevelTableData.requireExp));
 		SpriteLevel.fillAmount = currentLevelExp / UserData.instance.MyLevelTableData.requireExp;
 		LabelLevel.text = UserData.instance.MyLevelTableData.level.ToString();
 	}

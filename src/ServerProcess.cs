@@ -9,7 +9,8 @@ using Facebook.Unity;
 public class ServerProcess : MonoBehaviour {
     
     public static string SERVER_URL_LIVE = "http://game-server.example/vegas/";
-    private static string SERVER_URL_TEST = "http://203.0.113.10/vegas/";
+    public static string SERVER_URL_TEST = "http://203.0.113.10/vegas/";
+    public static string SERVER_URL_IP = "http://203.0.113.11/check/vegas/getIP.php?type=0";
     
     private static string SECURE_KEY = "YOUR_SECURE_KEY";
 
@@ -527,7 +528,7 @@ public class ServerProcess : MonoBehaviour {
     // Get Ip
     public void LoadIP(Action<JsonData> complete)
     {
-        var www = new WWW("http://203.0.113.11/check/vegas/getIP.php?type=0");
+        var www = new WWW(SERVER_URL_IP);
         
         StartCoroutine(sendProtocol(www, complete, false));
     }
@@ -1376,7 +1377,7 @@ public class ServerProcess : MonoBehaviour {
             count++;
         }
         if(logData.bet_horse_b_2 > 0) {
-            message["data"]["bet_horse_b_2b_0"] = logData.bet_horse_b_2;
+            message["data"]["bet_horse_b_2"] = logData.bet_horse_b_2;
             count++;
         }
         if(logData.bet_horse_b_3 > 0) {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using NGUI = NGUITools;
-using TupleList = System.Collections.Generic.List<Tuple<string,object>>;
+using TupleList = System.Collections.Generic.List<System.Tuple<string,object>>;
 
 public class SlotTileData
 {

@@ -10,6 +10,9 @@ using Facebook.Unity;
 public class UserData : MonoBehaviour {
 	
 	private static UserData s_Instance = null;  //앱 실행중에 어디서건 불러서 쓸수있게 싱글턴으로 구현
+
+	//슬롯 데일리 미션 uid (DailyTableData.uid)
+	public static class DAILY_MISSION { public const int Slot_MinigameCount = 4, Slot_Win = 5, Slot_DoubleWin = 6; }
 	
 	//###################################################################################################
 	public static string LOCAL_GUEST_ID = "gt_id";  //Local 기기의 유저 아이디는 gt_id

@@ -1,13 +1,13 @@
 using System;
 using System.Text;
 
-public class UtilString {
+public static class UtilString {
     /// <summary>
     /// Inserts a comma every three digits to the left of the decimal point. For example, "1234567"
     /// gives "1,234,567" and "1234.5" gives "1,234.5". Strings of three characters or fewer are
     /// returned unchanged.
     /// </summary>
-    public static string CommaFormat(string str) {
+    public static string CommaFormat(this string str) {
         if (str.Length <= 3)
             return str;
 
@@ -52,7 +52,7 @@ public class UtilString {
 	/// Divides by the largest unit reached and keeps one decimal, so 1500000 gives "1.5 M" and 1000
 	/// gives "1 K".
 	/// </summary>
-	public static string MoneySimpleFormat(long number) {
+	public static string MoneySimpleFormat(this long number) {
         if (number >= 1000000000L)
             return (number * 0.000000001).ToString("#.#") + " G";	//G (Giga)
         if (number >= 1000000L)

@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Issue 3: the stand-in engine as the game's jobs rest on it, driven through the game's own behaviours.
+public class EngineTests
+{
+    static void FreshPlayer()
+    {
+        Player.DataFolder = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
+        Player.Fast = true;
+        Player.Reset();
+    }
+
+    [Fact]
+    public void GameBehaviourRunsAwakeUpdateOnPhantomLabel()
+    {
+        FreshPlayer();
+        RootData.instance.m_CurrentRaceData = new RaceData();
+        var popup = new GameObject("EndSimulPopup").AddComponent<EndSimulPopup>();
+        // Awake looked up "CountDown", which the scene lacks: it is made on demand, equal to null yet live.
+        Transform countDown = popup.transform.FindChild("CountDown");
+        Assert.True(countDown == null);
+        Assert.NotNull((object)countDown);
+
+        popup.Show();
+        Player.Run(10.5f);
+        Assert.Equal("19", countDown.GetComponent<UILabel>().text);
+        Assert.Contains("CountDown ? \"19\"", Player.Show("EndSimulPopup"));
+    }
+
+    [Fact]
+    public void PrefabCopyIsWiredToItsOwnChildrenAndRuns()
+    {
+        FreshPlayer();
+        RootData.instance.m_CurrentRaceData = new RaceData();
+        Player.DeclarePrefab("EngineTests/EndSimulPopup", () =>
+        {
+            var go = new GameObject("EndSimulPopup");
+            var countDown = new GameObject("CountDown");
+            countDown.transform.parent = go.transform;
+            var label = countDown.AddComponent<UILabel>();
+            go.AddComponent<EndSimulPopup>();
+            var page = go.AddComponent<EnterLoadPage>();
+            page.m_Sprite = countDown.AddComponent<UISprite>();
+            page.enabled = false;
+            return go;
+        });
+        GameObject template = (GameObject)Resources.Load("EngineTests/EndSimulPopup");
+        GameObject copy = (GameObject)Object.Instantiate(template);
+        Assert.Equal("EndSimulPopup(Clone)", copy.name);
+        Transform countDown = copy.transform.FindChild("CountDown");
+        Assert.Same(countDown.GetComponent<UISprite>(), copy.GetComponent<EnterLoadPage>().m_Sprite);
+
+        copy.GetComponent<EndSimulPopup>().Show();
+        Player.Run(10.5f);
+        Assert.Equal("19", countDown.GetComponent<UILabel>().text);
+        Assert.True(string.IsNullOrEmpty(template.transform.FindChild("CountDown").GetComponent<UILabel>().text));
+    }
+
+    [Fact]
+    public void LoadingPageCoroutineLoadsTheSceneKeepingWhatIsKept()
+    {
+        FreshPlayer();
+        Scenes.Declare(); // the start's scenes: EnterLoadPage names "Entry"
+        var kept = new GameObject("Kept");
+        Object.DontDestroyOnLoad(kept);
+        var page = new GameObject("Loading").AddComponent<EnterLoadPage>();
+
+        // Start begins StartLoad("Entry") by name; the load replaces the scene at the end of that frame.
+        Player.Frame();
+        Assert.True(page == null);
+        Assert.True(Player.FindPath("RootEntry").GetComponent<RootEntry>() != null);
+        Assert.NotNull(Player.FindPath("Kept"));
+    }
+
+    [Fact]
+    public void HeldSceneLoadWaitsAtNinetyPercentUntilTheFadeActivatesIt()
+    {
+        FreshPlayer();
+        Player.DeclareScene("EngineTests", () => new GameObject("Loaded"));
+        var root = new GameObject("RootSplash").AddComponent<RootBase>();
+        Object.DontDestroyOnLoad(iTween.CameraFadeAdd());
+
+        root.AsyncLoadScene("EngineTests");
+        Player.Run(0.5f);
+        AsyncOperation op = RootData.instance.m_AsyncOperation;
+        Assert.Equal(0.9f, op.progress);
+        Assert.False(op.isDone);
+        Assert.Null(Player.FindPath("Loaded"));
+
+        // The one-second fade's callback allows activation; the coroutine stopped itself by name, so the fade ran once.
+        Assert.True(Player.RunUntil(() => op.isDone, 2f));
+        Assert.True(root == null);
+        Assert.NotNull(Player.FindPath("Loaded"));
+    }
+}

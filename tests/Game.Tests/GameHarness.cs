@@ -1,0 +1,66 @@
+// Starts the game as the start does, for a test: the server stand-in in-process, a fresh data folder, the player
+// reset and run fast, the start's scene and prefab declarations, the server address and data folder settings.
+using System;
+using System.IO;
+using UnityEngine;
+
+public sealed class GameHarness : IDisposable
+{
+	static bool declared;
+
+	public readonly GameServer.Server Server;
+	public readonly string DataFolder;
+
+	/// <summary>A fresh player against a fresh server; tutorialDone leaves the "tutorial" flag file in the data folder.</summary>
+	public GameHarness(bool tutorialDone = true)
+	{
+		Server = new GameServer.Server();
+		Server.Start();
+		DataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Program.Configure("http://127.0.0.1:" + Server.Port, DataFolder);
+		if (tutorialDone)
+		{
+			Directory.CreateDirectory(Path.Combine(DataFolder, "cache"));
+			File.WriteAllText(Path.Combine(DataFolder, "cache", "tutorial"), "");
+		}
+		if (!declared)
+		{
+			Scenes.Declare();
+			declared = true;
+		}
+		Player.Fast = true;
+		Player.Reset();
+	}
+
+	public void Load(string scene)
+	{
+		Player.LoadScene(scene);
+	}
+
+	/// <summary>Runs frames until done holds, for at most maxSeconds of game time.</summary>
+	public bool RunUntil(Func<bool> done, float maxSeconds = 120f)
+	{
+		return Player.RunUntil(done, maxSeconds);
+	}
+
+	/// <summary>The component T of the object at path ("Root/a/b"), or null.</summary>
+	public static T Find<T>(string path) where T : Component
+	{
+		GameObject go = Player.FindPath(path);
+		return ReferenceEquals(go, null) ? null : go.GetComponent<T>();
+	}
+
+	/// <summary>The text of the label at path, or null where there is none.</summary>
+	public static string Label(string path)
+	{
+		UILabel label = Find<UILabel>(path);
+		return ReferenceEquals(label, null) ? null : label.text;
+	}
+
+	public void Dispose()
+	{
+		Player.Reset();
+		Server.Dispose();
+		try { Directory.Delete(DataFolder, true); } catch (Exception) { }
+	}
+}
