@@ -21,7 +21,7 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
-        public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
+        public override bool Equals(object o) => o is Object u ? ReferenceEquals(this, u) : o == null && IsNull(this);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
