@@ -406,7 +406,7 @@ public class RacingMain : MonoBehaviour {
 				if( m_listRankHorse[i].m_bReplayJustGoal == true ) {
 					// A horse reaching the line out of the expected order is skipped so the beams
 					// follow the official result sequence.
-					if( m_listRacingHorse[i].m_SimulRecordData.hno != RootData.instance.m_CurrentRaceData.result.ranks[m_iBeamCount] ) {
+					if( m_listRankHorse[i].m_SimulRecordData.hno != RootData.instance.m_CurrentRaceData.result.ranks[m_iBeamCount] ) {
 						Debug.Log( "*****  rank:   "+ m_iBeamCount +" / hno: "+ RootData.instance.m_CurrentRaceData.result.ranks[m_iBeamCount] );
 						continue;
 					}

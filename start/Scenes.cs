@@ -19,19 +19,25 @@ public static class Scenes
 			Add<UILabel>(root, "labelRate");
 			Add<UISlider>(root, "slider");
 		});
-		Scene<RootTutorial>("Tutorial", "RootTutorial", View);
+		Scene<RootTutorial>("Tutorial", "RootTutorial", Tutorial);
 		Scene<RootMain>("Main", "RootMain", View);
 		Scene<RootGame>("Game", "RootGame", root => World());
 
 		Frame<FrameMainGameRoom>("MainGameRoom", (go, f) => f.TextureBackground = Add<UITexture>(go, "texture_background"));
 		Frame<FrameMainLobbyRoom>("MainLobbyRoom", LobbyRoom);
 		foreach (string name in new[] { "Alert", "AttendMonth", "AttendWeek", "Betting", "ClassUp", "Evaluate", "Help", "Notice",
-			"Option", "PlayerInfo", "ProductPackage", "VipLevelUp" })
+			"PlayerInfo", "ProductPackage", "VipLevelUp" })
 			Frame("Modal" + name, typeof(FrameBase).Assembly.GetType("FrameModal" + name));
-		Frame<FrameModalShop>("ModalShop", (go, f) => f.PrefabItem = Item<ShopListItem>("ShopListItem"));
-		Frame<FrameModalDaily>("ModalDaily", (go, f) => f.PrefabItem = Item<DailyListItem>("DailyListItem"));
-		Frame<FrameModalMail>("ModalMail", (go, f) => f.PrefabItem = Item<MailListItem>("MailListItem"));
-		Frame<FrameModalRaceDetail>("ModalRaceDetail", (go, f) => f.PrefabItem = Item<RaceDetailListItem>("RaceDetailListItem"));
+		// The music toggle: a click flips it, then its button calls the frame.
+		Frame<FrameModalOption>("ModalOption", (go, f) =>
+		{
+			Add<UIToggle>(go, "Toggle_BGM").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(f, "OnClickBGM"));
+		});
+		// The list modals: their rows go under the grid, which must be there for NGUITools.AddChild to place them.
+		Frame<FrameModalShop>("ModalShop", (go, f) => { Add<UIGrid>(go, "scrollView/grid"); f.PrefabItem = Item<ShopListItem>("ShopListItem"); });
+		Frame<FrameModalDaily>("ModalDaily", (go, f) => { Add<UIGrid>(go, "scrollView/grid"); f.PrefabItem = Item<DailyListItem>("DailyListItem"); });
+		Frame<FrameModalMail>("ModalMail", (go, f) => { Add<UIGrid>(go, "scrollView/grid"); f.PrefabItem = Item<MailListItem>("MailListItem"); });
+		Frame<FrameModalRaceDetail>("ModalRaceDetail", (go, f) => { Add<UIGrid>(go, "scrollView/grid"); f.PrefabItem = Item<RaceDetailListItem>("RaceDetailListItem"); });
 		Frame<FrameModalLevelUp>("ModalLevelUp", (go, f) => Counter(go, "contents/label_win_reward"));
 		Frame<FrameModalTimeReward>("ModalTimeReward", (go, f) => Counter(go, "contents/label_win_reward"));
 		Frame<FrameModalRefill>("ModalRefill", (go, f) => Counter(go, "contents/label_reward"));
@@ -51,13 +57,7 @@ public static class Scenes
 		Frame<FrameModalInvite>("ModalInvite", (go, f) => List(go, "scrollList", typeof(InviteScrollView), Item<InviteListItem>("InviteListItem")));
 		Frame<FrameSubRank>("SubRank", (go, f) => List(go, "contents_list/scrollList", typeof(RankScrollView), Item<RankListItem>("RankListItem")));
 		Frame<FrameSubShow>("SubShow", (go, f) => List(go, "PanelBettingBoard/scrollView", typeof(RecycleScrollView), Item<BettingBoardListItem>("BettingBoardListItem")));
-		Frame<FrameSubRacing>("SubRacing", (go, f) =>
-		{
-			List(go, "PanelBettingBoard/scrollView", typeof(RecycleScrollView), Item<BettingBoardListItem>("BettingBoardListItem"));
-			Node(go, "PanelNextMatch").AddComponent<PanelNextMatch>();
-			Counter(go, "PanelNextMatch/label_reward");
-			for (int i = 0; i < 3; i++) Counter(go, "PanelRankResult/item_" + i + "/label_reward");
-		});
+		Frame<FrameSubRacing>("SubRacing", SubRacing);
 		Frame<FrameSubDerby>("SubDerby", SubDerby);
 		Frame<FrameSubSlot>("SubSlot", SubSlot);
 		Frame<FrameSubBaccaract>("SubBaccarat", SubBaccarat);
@@ -78,13 +78,16 @@ public static class Scenes
 			foreach (string win in new[] { "P", "B", "T" }) Add<UISprite>(go, win).gameObject.SetActive(false);
 			return go;
 		});
-		// A race's track: the path animation "Take 001" that the horses follow, with the gate marker Box01/Box02.
+		// A race's track: the path animation "Take 001" that the horses follow, with the gate marker Box01/Box02; the
+		// marker faces the way the horses run (its up, or its down from 1700 m on), towards -x.
 		foreach (int distance in new[] { 1000, 1100, 1200, 1300, 1400, 1700, 1800, 1900, 2000 })
 			Player.DeclarePrefab("Game/prefabs/Spline" + distance, () =>
 			{
 				GameObject go = new GameObject("Spline" + distance);
 				go.AddComponent<Animation>().AddClip(new AnimationClip { length = distance / 16f }, "Take 001");
+				go.AddComponent<TrackPath>().Distance = distance;
 				Node(go, "Box01/Box02");
+				go.transform.Find("Box01").localRotation = Quaternion.Euler(0, 0, distance < 1700 ? 90 : -90);
 				return go;
 			});
 	}
@@ -107,7 +110,9 @@ public static class Scenes
 		foreach (string menu in new[] { "1_mail", "2_daily", "3_shop", "4_option" })
 			Node(root, "CommonView/button_menus/" + menu);
 		Add<UISprite>(root, "CommonView/sprite_class");
+		Add<TimeReward.TimeReward>(root, "CommonView/time_reward"); // the time bonus button and its countdown
 		Add<UISprite>(root, "CommonView/sprite_level");
+		Add<UIPanel>(root, "Loading"); // the loading overlay: the back key is ignored while it shows
 		SubDerby(Tab<FrameSubDerby>(root, "FrameSubDerby"), null);
 		SubSlot(Tab<FrameSubSlot>(root, "FrameSubSlot"), null);
 		SubBaccarat(Tab<FrameSubBaccaract>(root, "FrameSubBaccarat"), null);
@@ -116,11 +121,31 @@ public static class Scenes
 		World();
 	}
 
+	/// <summary>The tutorial: the view with the racing frame in place, whose caps it finds by "FrameSubRacing/Cap&lt;k&gt;",
+	/// and the copies of the caps with their bet marks that its race pauses (steps 9/3 and 9/4) lay over them.</summary>
+	static void Tutorial(GameObject root)
+	{
+		View(root);
+		SubRacing(Tab<FrameSubRacing>(root, "FrameSubRacing"), null);
+		for (int k = 0; k < GameDefine.MAX_HORSE_COUNT; k++)
+			foreach (string step in new[] { "3", "4" })
+				Cap(root, "TutorialUI/steps/9/" + step + "/content/Cap" + k);
+	}
+
 	/// <summary>The 3D race world and the UI camera.</summary>
 	static void World()
 	{
 		GameObject root3D = new GameObject("Root3D");
-		Node(root3D, "RacingMain").AddComponent<RacingMain>();
+		GameObject racing = Node(root3D, "RacingMain");
+		racing.AddComponent<RacingMain>();
+		// The ten horses, each with its looping footstep sound (the sound manager's DERBY_RACE_FOOTSTEP_1..4).
+		for (int i = 0; i < GameDefine.MAX_HORSE_COUNT; i++)
+		{
+			AudioSource footsteps = Node(racing, "HorseMan" + i).AddComponent<AudioSource>();
+			footsteps.clip = Resources.Load("Sound/" + CommonSound.DERBY_RACE_FOOTSTEP + (i % 4 + 1)) as AudioClip;
+			footsteps.loop = true;
+			footsteps.gameObject.AddComponent<RacingHorse>();
+		}
 		Node(root3D, "ShowMain").AddComponent<ShowMain>();
 		GameObject camera = new GameObject("2DCamera");
 		camera.AddComponent<Camera>();
@@ -140,6 +165,24 @@ public static class Scenes
 		f.RankScrollView.Add(List(go, "contents_rank/scroll_invite", typeof(InviteScrollView), Item<InviteListItem>("InviteListItem")));
 		f.FacebookLoginButton = Node(go, "contents_rank/button_facebook_login");
 		f.EnterDescriptLabel = Add<UILabel>(go, "label_enter_descript");
+	}
+
+	/// <summary>The race broadcast: the betting board, the result panels and the horses' caps.</summary>
+	static void SubRacing(GameObject go, FrameSubRacing f)
+	{
+		List(go, "PanelBettingBoard/scrollView", typeof(RecycleScrollView), Item<BettingBoardListItem>("BettingBoardListItem"));
+		Node(go, "PanelNextMatch").AddComponent<PanelNextMatch>();
+		Counter(go, "PanelNextMatch/label_reward");
+		for (int i = 0; i < 3; i++) Counter(go, "PanelRankResult/item_" + i + "/label_reward");
+		for (int k = 0; k < GameDefine.MAX_HORSE_COUNT; k++) Cap(go, "Cap" + k);
+	}
+
+	/// <summary>A horse's cap with its bet marks: S1 for a single bet, D1..D9 and T1..T9 for the pairs and trios.</summary>
+	static void Cap(GameObject parent, string path)
+	{
+		GameObject cap = Add<UISprite>(parent, path).gameObject;
+		Add<UISprite>(cap, "S1");
+		for (int n = 1; n <= 9; n++) { Add<UISprite>(cap, "D" + n); Add<UISprite>(cap, "T" + n); }
 	}
 
 	static void SubDerby(GameObject go, FrameSubDerby f)
@@ -178,9 +221,21 @@ public static class Scenes
 		GameObject table = Node(go, "Table");
 		BaccaractTable t = table.AddComponent<BaccaractTable>();
 		for (int i = 0; i < 5; i++) t.m_ListWins.Add(Add<UISprite>(table, "wins/win_" + i).gameObject);
+		// The dealt cards and the one that moves from the shoe: a card opens once its back, holding the collider
+		// the open adds, is dragged (or tweened) away.
+		foreach (string card in new[] { "CardP0", "CardP1", "CardP2", "CardB0", "CardB1", "CardB2" })
+		{
+			Add<UISprite>(table, card + "/Front");
+			Add<UISprite>(table, card + "/Back");
+			Node(table, card).AddComponent<Card>();
+		}
+		Add<UISprite>(table, "CardMove");
 		BaccaratBetType[] types = { BaccaratBetType.PLAYER, BaccaratBetType.BANKER, BaccaratBetType.TIE };
 		string[] sides = { "player", "banker", "tie" };
 		for (int i = 0; i < 3; i++) Node(table, "gameobject_chips_" + sides[i]).AddComponent<BaccaratChipView>().BetType = types[i];
+		// A side's cancel button: the table tells the side by the button's parent.
+		foreach (string side in new[] { "Player", "Banker", "Tie" })
+			Add<UIButton>(table, "betStatus_" + side + "/button_cancle").onClick.Add(new EventDelegate(t, "OnCancleBetBtn"));
 		Node(table, "HistoryGraph").AddComponent<BaccaratHistoryGraph>().m_CurrentPhase = Add<UISprite>(table, "HistoryGraph/contents/Grid/current").gameObject;
 		Fsm fsm = table.AddComponent<PlayMakerFSM>().Fsm;
 		fsm.AddState("SitWait", () => new BaccaractFSMSitWait()).AddTransition("Sit", "JoinWait");

@@ -27,7 +27,8 @@ namespace GameServer
 				return r;
 			case "connect:0":
 				a = new Account { DeviceId = Str(request, "device_id"), Locale = Str(request, "locale"), Token = Str(request, "token"),
-					Gold = JoinGold, Cash = JoinCash, Tickets = JoinTickets, Day = Now.Date, RankPeriod = RankPeriod() };
+					Gold = JoinGold, Cash = JoinCash, Tickets = JoinTickets, Day = Now.Date, RankPeriod = RankPeriod(),
+					RoomClass = Math.Max(0, Table("ClassTableData").Count(c => JoinGold >= Int(c, "limit")) - 1) };
 				do a.GuestId = "G" + Random.Shared.Next(10000000, 99999999); while (FindAccount(guestId: a.GuestId) != null);
 				Accounts.Add(a);
 				AddMail(a, 1, 50000, "Welcome! A gift of gold to start with.", "Vegas");

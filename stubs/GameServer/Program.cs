@@ -1,5 +1,6 @@
 // A plain stand-in of the game's web server (not a rebuilt one): started by itself as
 // `dotnet run --project stubs/GameServer -- PORT`, it answers the game's requests on 127.0.0.1:PORT.
+// Setting: GAME_JOIN_GOLD, the gold a new account starts with (default 100000; 50000000 is the Platinum class).
 using System;
 using System.Threading;
 
@@ -12,6 +13,8 @@ namespace GameServer
 			int port = args.Length > 0 ? int.Parse(args[0]) : 5080;
 			using (Server server = new Server(port))
 			{
+				string joinGold = Environment.GetEnvironmentVariable("GAME_JOIN_GOLD");
+				if (!string.IsNullOrEmpty(joinGold)) server.JoinGold = int.Parse(joinGold);
 				server.Start();
 				Console.WriteLine("GameServer stand-in listening at " + server.BaseUrl);
 				Thread.Sleep(Timeout.Infinite);

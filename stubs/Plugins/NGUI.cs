@@ -203,6 +203,8 @@ public class UISlider : UIProgressBar { }
 public class UIToggle : MonoBehaviour
 {
 	public bool value;
+
+	void OnClick() { if (enabled) value = !value; }
 }
 
 /// <summary>A list to pick from; picking a new value runs onChange with current set to the list.</summary>

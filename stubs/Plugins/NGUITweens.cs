@@ -93,7 +93,9 @@ public abstract class UITweener : MonoBehaviour
 
 	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
-	/// <summary>Gets or adds the tween on go and restarts it forward from its beginning (Once style).</summary>
+	/// <summary>Gets or adds the tween on go and restarts it forward from its beginning (Once style), with no
+	/// finished handlers: the caller adds its own (the baccarat deal adds to the moving card's tween after a third
+	/// card's throw has set its handler there).</summary>
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = null;
@@ -108,6 +110,7 @@ public abstract class UITweener : MonoBehaviour
 		comp.delay = 0f;
 		comp.style = Style.Once;
 		comp.animationCurve = null;
+		comp.onFinished.Clear();
 		comp.enabled = true;
 		return comp;
 	}

@@ -96,7 +96,8 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => Player.Message(this, methodName, value, true, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Player.Message(this, methodName, value, true, options);
 
-        // GameObject.Find: an active object by name or by "root/child/..." path; what is not there is made where it was looked for.
+        // GameObject.Find: an active object by name or by "a/b/..." path (from a root with a leading '/', else from any
+        // object, roots first); what is not there is made where it was looked for.
         public static GameObject Find(string name)
         {
             string[] parts = name.TrimStart('/').Split('/');
@@ -112,9 +113,14 @@ namespace UnityEngine
                 if (phantomOne is not null) return phantomOne;
                 return Player.MakePhantom(name, null).gameObject;
             }
+            string rest = string.Join("/", parts, 1, parts.Length - 1);
             GameObject root = Player.FindRoot(parts[0], true);
+            if ((root is null || root.phantom) && !name.StartsWith("/"))
+                foreach (GameObject g in Player.AllObjects())
+                    if (g.name == parts[0] && !g.phantom && g.activeInHierarchy && g.transform.Lookup(rest, true, false) is Transform hit)
+                        return hit.gameObject;
             if (root is null) root = Player.MakePhantom(parts[0], null).gameObject;
-            return root.transform.Lookup(string.Join("/", parts, 1, parts.Length - 1), true, true).gameObject;
+            return root.transform.Lookup(rest, true, true).gameObject;
         }
     }
 }

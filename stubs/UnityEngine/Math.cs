@@ -168,6 +168,8 @@ namespace UnityEngine
         // int: the maximum is excluded; float: both ends included.
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+        // As Unity's: the same seed gives the same draws after it.
+        public static void InitState(int seed) => rng = new System.Random(seed);
     }
 
     public struct Keyframe

@@ -156,17 +156,35 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
+    // While playing, time runs on with the game time at speed; a clip with a length that does not loop stops and
+    // rewinds once a frame finds it at its end, as in Unity (a blank clip, of no length, plays on).
     public class AnimationState
     {
+        float t, at, rate = 1f;
+        bool on;
         public string name { get; internal set; }
         public AnimationClip clip { get; internal set; }
-        public float time { get; set; }
-        public float speed { get; set; } = 1f;
+        public float time { get { Run(); return t; } set { Run(); t = value; } }
+        public float speed { get => rate; set { Run(); rate = value; } }
         public float length => clip.length;
         public WrapMode wrapMode { get; set; }
         public int layer { get; set; }
-        internal bool playing;
+        internal bool playing { get { Run(); return on; } set { Run(); on = value; } }
         public void AddMixingTransform(Transform mix) { }
+
+        void Run()
+        {
+            if (on && Time.time > at)
+            {
+                t += (Time.time - at) * rate;
+                if (clip.length > 0 && t >= clip.length && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong)
+                {
+                    if (wrapMode == WrapMode.ClampForever) t = clip.length;
+                    else { t = 0; on = false; }
+                }
+            }
+            at = Time.time;
+        }
     }
 
     // Clip states by name, made on demand with a blank clip; playing is state only.
@@ -185,6 +203,7 @@ namespace UnityEngine
         public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.playing) return true; return false; } }
         public AnimationClip GetClip(string name) => this[name].clip;
         public void AddClip(AnimationClip clip, string newName) => this[newName].clip = clip;
+        internal override void OnCloned(Component original) { foreach (AnimationState s in ((Animation)original).states.Values) AddClip(s.clip, s.name); }
         public bool Play() => Play(PlayMode.StopSameLayer);
         public bool Play(PlayMode mode) { if (states.Count == 0) this["Take 001"].playing = true; foreach (AnimationState s in states.Values) s.playing = true; return true; }
         public bool Play(string animation) { this[animation].playing = true; return true; }

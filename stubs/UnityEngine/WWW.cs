@@ -35,6 +35,8 @@ namespace UnityEngine
         {
             try
             {
+                // The player's network reaches this machine only: other hosts (profile pictures) are not fetched.
+                if (!request.RequestUri.IsLoopback) throw new HttpRequestException("no network beyond this machine: " + request.RequestUri.Host);
                 using HttpResponseMessage response = await http.SendAsync(request);
                 m_Bytes = await response.Content.ReadAsByteArrayAsync();
                 if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
