@@ -1,5 +1,4 @@
 // Issue 15: rewards, progression and the shop in the Main scene, against the server and app store stand-ins.
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
