@@ -32,51 +32,6 @@ public class EngineTests
     }
 
     [Fact]
-    public void PrefabCopyIsWiredToItsOwnChildrenAndRuns()
-    {
-        FreshPlayer();
-        RootData.instance.m_CurrentRaceData = new RaceData();
-        Player.DeclarePrefab("EngineTests/EndSimulPopup", () =>
-        {
-            var go = new GameObject("EndSimulPopup");
-            var countDown = new GameObject("CountDown");
-            countDown.transform.parent = go.transform;
-            var label = countDown.AddComponent<UILabel>();
-            go.AddComponent<EndSimulPopup>();
-            var page = go.AddComponent<EnterLoadPage>();
-            page.m_Sprite = countDown.AddComponent<UISprite>();
-            page.enabled = false;
-            return go;
-        });
-        GameObject template = (GameObject)Resources.Load("EngineTests/EndSimulPopup");
-        GameObject copy = (GameObject)Object.Instantiate(template);
-        Assert.Equal("EndSimulPopup(Clone)", copy.name);
-        Transform countDown = copy.transform.FindChild("CountDown");
-        Assert.Same(countDown.GetComponent<UISprite>(), copy.GetComponent<EnterLoadPage>().m_Sprite);
-
-        copy.GetComponent<EndSimulPopup>().Show();
-        Player.Run(10.5f);
-        Assert.Equal("19", countDown.GetComponent<UILabel>().text);
-        Assert.True(string.IsNullOrEmpty(template.transform.FindChild("CountDown").GetComponent<UILabel>().text));
-    }
-
-    [Fact]
-    public void LoadingPageCoroutineLoadsTheSceneKeepingWhatIsKept()
-    {
-        FreshPlayer();
-        Scenes.Declare(); // the start's scenes: EnterLoadPage names "Entry"
-        var kept = new GameObject("Kept");
-        Object.DontDestroyOnLoad(kept);
-        var page = new GameObject("Loading").AddComponent<EnterLoadPage>();
-
-        // Start begins StartLoad("Entry") by name; the load replaces the scene at the end of that frame.
-        Player.Frame();
-        Assert.True(page == null);
-        Assert.True(Player.FindPath("RootEntry").GetComponent<RootEntry>() != null);
-        Assert.NotNull(Player.FindPath("Kept"));
-    }
-
-    [Fact]
     public void HeldSceneLoadWaitsAtNinetyPercentUntilTheFadeActivatesIt()
     {
         FreshPlayer();

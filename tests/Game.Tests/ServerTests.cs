@@ -6,7 +6,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The game's startup against the server stand-in, through ServerProcess, RootData and UserData as RootEntry runs them.
+// The game's Crypt against what the server stand-in sends (the startup through the server is in StartupTests).
 public class ServerTests : IDisposable
 {
 	readonly Server server = new Server();
@@ -24,38 +24,6 @@ public class ServerTests : IDisposable
 	public void Dispose()
 	{
 		server.Dispose();
-	}
-
-	static RootEntry StartEntry()
-	{
-		GameObject root = new GameObject("RootEntry");
-		new GameObject("FrameModalAlert").AddComponent<FrameModalAlert>().transform.parent = root.transform;
-		return root.AddComponent<RootEntry>();
-	}
-
-	[Fact]
-	public void StartupJoinsAndLogsInAgainstTheServer()
-	{
-		StartEntry();
-		Assert.True(Player.RunUntil(() => UserData.instance.mUserKey != "" && !RootData.instance.m_isServerLoginProcess, 120));
-
-		Account account = server.FindAccount(guestId: UserData.instance.GuestId);
-		Assert.NotNull(account);
-		Assert.Equal(account.Key, UserData.instance.mUserKey);
-		Assert.Equal(account.Gold, UserData.instance.mMoney);
-		Assert.Equal(account.Tickets, UserData.instance.m_ticket);
-		Assert.Equal(3, UserData.instance.m_listMailData.Count);
-		Assert.NotNull(RootData.instance.GetNowRaceData());
-	}
-
-	[Fact]
-	public void AnAccountTheServerDoesNotKnowShowsTheAlertAndWipesLocalData()
-	{
-		UserData.instance.GuestId = "G00000000";
-		UILabel message = StartEntry().transform.FindChild("FrameModalAlert/contents/label_message").GetComponent<UILabel>();
-		Assert.True(Player.RunUntil(() => message.text == StringTable.ALERT_NONE_ACCOUNT, 60));
-
-		Assert.Equal("", UserData.instance.GuestId);
 	}
 
 	[Fact]
