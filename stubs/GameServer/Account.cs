@@ -20,13 +20,12 @@ namespace GameServer
 
 	public sealed class Account
 	{
-		public string GuestId, FacebookId = "", FacebookName = "", DeviceId = "", Key = "", Locale = "", Token = "";
+		public string GuestId, FacebookId = "", FacebookName = "", DeviceId = "", Key = "", Locale = "";
 		public long Gold;
 		public int Cash, Tickets;
 		public double Exp;
 		public int VipLevel = 1, VipExp;
 		public int RefillCount, HintCount, RoomClass;
-		public long PigGold;
 		public long RankScore, LastRankScore;
 		public long RankPeriod;
 		public List<Mail> Mails = new List<Mail>();

@@ -26,7 +26,7 @@ namespace GameServer
 				if (a != null) r["gt_id"] = a.GuestId;
 				return r;
 			case "connect:0":
-				a = new Account { DeviceId = Str(request, "device_id"), Locale = Str(request, "locale"), Token = Str(request, "token"),
+				a = new Account { DeviceId = Str(request, "device_id"), Locale = Str(request, "locale"),
 					Gold = JoinGold, Cash = JoinCash, Tickets = JoinTickets, Day = Now.Date, RankPeriod = RankPeriod(),
 					RoomClass = Math.Max(0, Table("ClassTableData").Count(c => JoinGold >= Int(c, "limit")) - 1) };
 				do a.GuestId = "G" + Random.Shared.Next(10000000, 99999999); while (FindAccount(guestId: a.GuestId) != null);
@@ -44,7 +44,6 @@ namespace GameServer
 			case "connect:1":
 				a = ByKey(request);
 				a.Locale = Str(request, "locale");
-				a.Token = Str(request, "token");
 				if (Str(request, "device_id") != "") a.DeviceId = Str(request, "device_id");
 				bool newDay = a.Day != Now.Date;
 				if (newDay)
@@ -112,7 +111,6 @@ namespace GameServer
 				a.Gold = Num(data, "result");
 				a.Exp += double.Parse(Str(data, "exp") == "" ? "0" : Str(data, "exp"), System.Globalization.CultureInfo.InvariantCulture);
 				a.RoomClass = Math.Max(a.RoomClass, (int)Num(data, "roomClass"));
-				a.PigGold = Num(data, "pigGold");
 				a.RankScore = Num(data, "rankScore");
 				return null;
 			case "roby:4":
@@ -136,7 +134,6 @@ namespace GameServer
 			case "shop:7":
 				a = ById(request);
 				Verify(data, "product_pig");
-				a.PigGold = 0;
 				return Vip(a, 0);
 			case "shop:8":
 			{

@@ -24,7 +24,6 @@ public static class NGUITools
 			t.localPosition = Vector3.zero;
 			t.localRotation = Quaternion.identity;
 			t.localScale = Vector3.one;
-			go.layer = parent.layer;
 		}
 		return go;
 	}
@@ -43,7 +42,7 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { TopLeft, TopRight, Center }
 
 	public Color color = Color.white;
 	public int depth;
@@ -125,7 +124,7 @@ public class UIPanel : UIRect
 
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+	public enum Movement { Horizontal, Vertical }
 
 	public Movement movement = Movement.Horizontal;
 	/// <summary>Drag momentum; it stays zero, as nothing drags here.</summary>
@@ -146,12 +145,7 @@ public class UIScrollView : MonoBehaviour
 /// <summary>Lays its active children out in cells, on the Update after repositionNow is set.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow;
 
 	void Update()
@@ -163,22 +157,19 @@ public class UIGrid : MonoBehaviour
 
 	public void Reposition()
 	{
-		int x = 0, y = 0;
+		int x = 0;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform t = transform.GetChild(i);
 			if (!t.gameObject.activeSelf) continue;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z)
-				: new Vector3(cellWidth * y, -cellHeight * x, t.localPosition.z);
-			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; y++; }
+			t.localPosition = new Vector3(cellWidth * x++, 0f, t.localPosition.z);
 		}
 	}
 }
 
 public class UIDragObject : MonoBehaviour
 {
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum DragEffect { Momentum, MomentumAndSpring }
 
 	public Transform target;
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;

@@ -72,15 +72,12 @@ public class EventDelegate
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
-	public enum Style { Once, Loop, PingPong }
 
 	/// <summary>The tween whose onFinished delegates are running.</summary>
 	public static UITweener current;
 
 	public Method method = Method.Linear;
-	public Style style = Style.Once;
 	public AnimationCurve animationCurve;
-	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -93,7 +90,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
-	/// <summary>Gets or adds the tween on go and restarts it forward from its beginning (Once style), with no
+	/// <summary>Gets or adds the tween on go and restarts it forward from its beginning, with no
 	/// finished handlers: the caller adds its own (the baccarat deal adds to the moving card's tween after a third
 	/// card's throw has set its handler there).</summary>
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
@@ -108,7 +105,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.mDir = 1;
 		comp.duration = duration;
 		comp.delay = 0f;
-		comp.style = Style.Once;
 		comp.animationCurve = null;
 		comp.onFinished.Clear();
 		comp.enabled = true;
@@ -130,23 +126,13 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		if (!mArmed) return;
-		float time = ignoreTimeScale ? RealTime.time : Time.time;
+		float time = RealTime.time;
 		if (!mStarted) { mStarted = true; mStartTime = time + delay; }
 		if (time < mStartTime) return;
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		mFactor += duration > 0f ? mDir * delta / duration : mDir;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mDir = -mDir; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= Mathf.Floor(mFactor); mDir = -mDir; }
-		}
-
-		if (style == Style.Once && (duration <= 0f || mFactor > 1f || mFactor < 0f))
+		if (duration <= 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);

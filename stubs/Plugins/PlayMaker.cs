@@ -20,9 +20,7 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public string Category { get; private set; }
-
-		public ActionCategoryAttribute(string category) { Category = category; }
+		public ActionCategoryAttribute(string category) { }
 	}
 
 	public abstract class FsmStateAction
@@ -52,8 +50,6 @@ namespace HutongGames.PlayMaker
 			Name = name;
 			this.factories = factories;
 		}
-
-		public FsmStateAction[] Actions { get { return actions; } }
 
 		/// <summary>Declares that event eventName in this state goes to state toState.</summary>
 		public FsmState AddTransition(string eventName, string toState)

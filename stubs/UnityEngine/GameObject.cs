@@ -25,8 +25,6 @@ namespace UnityEngine
         internal override bool FakeNull => destroyed || phantom;
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && !template && !destroyed && (m_Transform.m_Parent is null || m_Transform.m_Parent.gameObject.activeInHierarchy);

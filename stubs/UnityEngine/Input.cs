@@ -5,15 +5,14 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Slash = 47,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Escape = 27, Space = 32, Slash = 47,
+        A = 97, E = 101, N = 110, S = 115, U = 117,
         Delete = 127,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        Keypad0 = 256, Keypad8 = 264,
         KeypadDivide = 267, KeypadEnter = 271,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        RightArrow = 275, LeftArrow = 276,
         Menu = 319,
-        Mouse0 = 323, Mouse1, Mouse2,
+        Mouse0 = 323,
     }
 
     public static class Input

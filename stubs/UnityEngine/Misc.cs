@@ -48,7 +48,6 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
-        public byte[] bytes => m_Bytes;
     }
 
     public enum TextureFormat { ARGB32 = 5 }
@@ -91,7 +90,7 @@ namespace UnityEngine
         public float length => 0f;
     }
 
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Linear = 1 }
 
     // A blank clip has no length: a sound that does not loop is over as soon as it starts.
     public class AudioSource : Behaviour
@@ -148,7 +147,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public class AnimationClip : Object

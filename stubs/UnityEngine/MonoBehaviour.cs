@@ -34,7 +34,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(string methodName) => Player.StopCoroutines(this, c => c.name == methodName);
         public void StopCoroutine(IEnumerator routine) => Player.StopCoroutines(this, c => ReferenceEquals(c.routine, routine));
-        public void StopCoroutine(Coroutine routine) => Player.StopCoroutines(this, c => ReferenceEquals(c, routine));
         public void StopAllCoroutines() => Player.StopCoroutines(this, c => true);
     }
 

@@ -20,18 +20,16 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object u ? ReferenceEquals(this, u) : o == null && IsNull(this);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null) || obj.destroyed) return;
-            Player.QueueDestroy(obj, Time.time + t);
+            Player.QueueDestroy(obj, Time.time);
         }
-        [Obsolete] public static void DestroyObject(Object obj) => Destroy(obj, 0f);
+        [Obsolete] public static void DestroyObject(Object obj) => Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -85,7 +83,7 @@ namespace UnityEngine
             var go = new GameObject(src.name, false);
             map[src] = go;
             map[src.transform] = go.transform;
-            go.m_Active = src.m_Active; go.phantom = src.phantom; go.tag = src.tag; go.layer = src.layer;
+            go.m_Active = src.m_Active; go.phantom = src.phantom;
             Transform s = src.transform, d = go.transform;
             d.m_LocalPosition = s.m_LocalPosition; d.m_LocalRotation = s.m_LocalRotation; d.m_LocalScale = s.m_LocalScale;
             foreach (Component c in src.components)

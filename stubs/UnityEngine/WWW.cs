@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient http = new HttpClient();
         static readonly List<Task> inFlight = new List<Task>();
@@ -58,7 +58,6 @@ namespace UnityEngine
         public string error => done ? m_Error : null;
         public string text => done ? Encoding.UTF8.GetString(m_Bytes) : "";
         public Texture2D texture { get { var t = new Texture2D(2, 2); if (done && m_Error == null) t.LoadImage(m_Bytes); return t; } }
-        public void Dispose() { }
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
     }

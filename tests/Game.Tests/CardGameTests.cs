@@ -11,16 +11,14 @@ public class CardGameTests
 	const string Slot = "RootMain/FrameSubSlot", Poker = "RootMain/FrameSubVideopoker", Table = "RootMain/FrameSubBaccarat/Table";
 
 	/// <summary>
-	/// From Splash to the game room, then the tab opened as its button does. Gold above the new account's puts a
-	/// stored account in the class it reaches (its record holds that class, as the server keeps it).
+	/// From Splash to the game room on a stored account with that gold and the room class it reaches (its record holds
+	/// that class, as the server keeps it), then the tab opened as its button does. The account's exp is far from the
+	/// next level, so no level-up reward lands among the payouts a test checks.
 	/// </summary>
-	static void Enter(GameHarness game, string tab, long gold = 0, int roomClass = 0)
+	static void Enter(GameHarness game, string tab, long gold = 100000, int roomClass = 0)
 	{
-		if (gold > 0)
-		{
-			game.Server.Accounts.Add(new GameServer.Account { GuestId = "G10000001", Gold = gold, RoomClass = roomClass });
-			EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, "G10000001");
-		}
+		game.Server.Accounts.Add(new GameServer.Account { GuestId = "G10000001", Gold = gold, RoomClass = roomClass, Exp = 30000 });
+		EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, "G10000001");
 		game.Load("Splash");
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(RootMain)) is RootMain main
 			&& main.GetActiveMainFrame() is FrameMainGameRoom && RootData.instance.m_CurrentRaceData != null), "Main did not open");
