@@ -19,9 +19,7 @@ public class BingoRouletteTests
 		account.Day = game.Server.Now.Date;
 		game.Server.Accounts.Add(account);
 		EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, account.GuestId);
-		game.Load("Splash");
-		Assert.True(game.RunUntil(() => Object.FindObjectOfType(typeof(RootMain)) is RootMain main
-			&& main.GetActiveMainFrame() is FrameMainGameRoom && RootData.instance.m_CurrentRaceData != null), "no game room");
+		game.OpenGameRoom();
 		return account;
 	}
 

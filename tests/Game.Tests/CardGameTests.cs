@@ -19,9 +19,7 @@ public class CardGameTests
 	{
 		game.Server.Accounts.Add(new GameServer.Account { GuestId = "G10000001", Gold = gold, RoomClass = roomClass, Exp = 30000 });
 		EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, "G10000001");
-		game.Load("Splash");
-		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(RootMain)) is RootMain main
-			&& main.GetActiveMainFrame() is FrameMainGameRoom && RootData.instance.m_CurrentRaceData != null), "Main did not open");
+		game.OpenGameRoom();
 		game.RunUntil(() => false, 1f);
 		Player.Send("RootMain", "OnClickGame", "RootMain/CommonView/button_games/" + tab);
 		game.RunUntil(() => false, 1f);

@@ -7,17 +7,10 @@ using Object = UnityEngine.Object;
 // Issue 3: the stand-in engine as the game's jobs rest on it, driven through the game's own behaviours.
 public class EngineTests
 {
-    static void FreshPlayer()
-    {
-        Player.DataFolder = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
-        Player.Fast = true;
-        Player.Reset();
-    }
-
     [Fact]
     public void GameBehaviourRunsAwakeUpdateOnPhantomLabel()
     {
-        FreshPlayer();
+        GameHarness.FreshPlayer();
         RootData.instance.m_CurrentRaceData = new RaceData();
         var popup = new GameObject("EndSimulPopup").AddComponent<EndSimulPopup>();
         // Awake looked up "CountDown", which the scene lacks: it is made on demand, equal to null yet live.
@@ -34,7 +27,7 @@ public class EngineTests
     [Fact]
     public void HeldSceneLoadWaitsAtNinetyPercentUntilTheFadeActivatesIt()
     {
-        FreshPlayer();
+        GameHarness.FreshPlayer();
         Player.DeclareScene("EngineTests", () => new GameObject("Loaded"));
         var root = new GameObject("RootSplash").AddComponent<RootBase>();
         Object.DontDestroyOnLoad(iTween.CameraFadeAdd());

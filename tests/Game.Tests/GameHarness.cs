@@ -32,6 +32,15 @@ public sealed class GameHarness : IDisposable
 		Player.Reset();
 	}
 
+	/// <summary>A fresh player in fast mode on a fresh data folder, without the server or the start's settings.</summary>
+	public static void FreshPlayer()
+	{
+		Player.DataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Player.DataFolder);
+		Player.Fast = true;
+		Player.Reset();
+	}
+
 	public void Load(string scene)
 	{
 		Player.LoadScene(scene);
@@ -41,6 +50,27 @@ public sealed class GameHarness : IDisposable
 	public bool RunUntil(Func<bool> done, float maxSeconds = 120f)
 	{
 		return Player.RunUntil(done, maxSeconds);
+	}
+
+	/// <summary>From Splash to Main on the game room with its race, as the account the test set up logs in.</summary>
+	public RootMain OpenGameRoom()
+	{
+		Load("Splash");
+		Xunit.Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(RootMain)) is RootMain main
+			&& main.GetActiveMainFrame() is FrameMainGameRoom && RootData.instance.m_CurrentRaceData != null), "no game room");
+		return (RootMain)RootData.instance.m_RootView;
+	}
+
+	/// <summary>From Splash to Main on the game room, the package offer that opens there closed.</summary>
+	public RootMain OpenGameRoomOfferClosed()
+	{
+		Load("Splash");
+		FrameBase offer = null;
+		Xunit.Assert.True(RunUntil(() => (offer = Find<FrameModalProductPackage>("RootMain/FrameModalProductPackage(Clone)")) != null
+			&& offer.IsActive()), "Main did not open");
+		Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickClose");
+		Player.Run(1f);
+		return (RootMain)RootData.instance.m_RootView;
 	}
 
 	/// <summary>The component T of the object at path ("Root/a/b"), or null.</summary>

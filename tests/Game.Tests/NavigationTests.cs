@@ -10,18 +10,6 @@ public class NavigationTests
 	const string Lobby = "RootMain/FrameMainLobbyRoom(Clone)";
 	const string Alert = "RootMain/FrameModalAlert(Clone)";
 
-	/// <summary>From Splash to Main on the game room, the package offer that opens there closed.</summary>
-	static RootMain Main(GameHarness game)
-	{
-		game.Load("Splash");
-		FrameBase offer = null;
-		Assert.True(game.RunUntil(() => (offer = GameHarness.Find<FrameModalProductPackage>("RootMain/FrameModalProductPackage(Clone)")) != null
-			&& offer.IsActive()), "Main did not open");
-		Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickClose");
-		Player.Run(1f);
-		return (RootMain)RootData.instance.m_RootView;
-	}
-
 	static void ToLobby(GameHarness game, RootMain main)
 	{
 		Player.Send("RootMain", "OnClickHome");
@@ -57,7 +45,7 @@ public class NavigationTests
 	{
 		using (GameHarness game = new GameHarness())
 		{
-			RootMain main = Main(game);
+			RootMain main = game.OpenGameRoomOfferClosed();
 			Player.Send("RootMain", "OnClickGame", "RootMain/CommonView/button_games/2_slot");
 			Player.Run(1f);
 
@@ -80,7 +68,7 @@ public class NavigationTests
 	{
 		using (GameHarness game = new GameHarness())
 		{
-			RootMain main = Main(game);
+			RootMain main = game.OpenGameRoomOfferClosed();
 			Player.Key(KeyCode.Escape);
 			Player.Run(0.5f);
 			Assert.Equal(StringTable.ALERT_BACK_LOBBY_ESC, GameHarness.Label(Alert + "/contents/label_message"));
@@ -108,7 +96,7 @@ public class NavigationTests
 			second.PlayInfo["horse_single"] = 4;
 			second.PlayInfo["horse_single_win"] = 1;
 			first.LastRankScore = 500;
-			RootMain main = Main(game);
+			RootMain main = game.OpenGameRoomOfferClosed();
 			ToLobby(game, main);
 
 			RankListItem[] rows = Rows<RankListItem>(Lobby + "/contents_rank/scroll_rank");
@@ -136,7 +124,7 @@ public class NavigationTests
 			{
 				GameServer.Account friend = Rival(game, "300", "Friend", 100);
 				FB.AddFriend("300", "Friend");
-				RootMain main = Main(game);
+				RootMain main = game.OpenGameRoomOfferClosed();
 				ToLobby(game, main);
 				GameServer.Account me = game.Server.Accounts.First(a => a.FacebookId == "");
 				int tickets = me.Tickets;
@@ -169,7 +157,7 @@ public class NavigationTests
 			using (GameHarness game = new GameHarness())
 			{
 				FB.AddFriend("400", "Invitee", true);
-				RootMain main = Main(game);
+				RootMain main = game.OpenGameRoomOfferClosed();
 				ToLobby(game, main);
 				LogIn(game, main);
 				GameServer.Account me = game.Server.FindAccount(facebookId: FB.TestUserId);
@@ -193,7 +181,7 @@ public class NavigationTests
 	{
 		using (GameHarness game = new GameHarness())
 		{
-			Main(game);
+			game.OpenGameRoomOfferClosed();
 			Player.Send("RootMain", "OnClickMenu", "RootMain/CommonView/button_menus/4_option");
 			Player.Run(0.5f);
 			Assert.True(GameHarness.Find<UIToggle>("RootMain/FrameModalOption(Clone)/Toggle_BGM").value);
@@ -202,7 +190,7 @@ public class NavigationTests
 			Assert.False(MgrSound.Instance.IsPlaying(CommonSound.BGM, SoundLayer.Bgm));
 
 			Player.Reset();
-			Main(game);
+			game.OpenGameRoomOfferClosed();
 			Assert.False(MgrSound.Instance.IsPlaying(CommonSound.BGM, SoundLayer.Bgm));
 			Player.Send("RootMain", "OnClickMenu", "RootMain/CommonView/button_menus/4_option");
 			Player.Run(0.5f);
@@ -215,7 +203,7 @@ public class NavigationTests
 	{
 		using (GameHarness game = new GameHarness())
 		{
-			Main(game);
+			game.OpenGameRoomOfferClosed();
 			Player.Send("RootMain", "OnClickMenu", "RootMain/CommonView/button_menus/4_option");
 			Player.Run(0.5f);
 			Player.Send("RootMain/FrameModalOption(Clone)/languageList", "set_value", Language.convertLanguageFormalName(Language.JAPANESE));

@@ -30,8 +30,7 @@ public class PluginTests
 
 	static Card NewCard()
 	{
-		Player.Fast = true;
-		Player.Reset();
+		GameHarness.FreshPlayer();
 		GameObject go = new GameObject("Card1");
 		new GameObject("Front").transform.parent = go.transform;
 		new GameObject("Back").transform.parent = go.transform;
@@ -63,8 +62,7 @@ public class PluginTests
 	[Fact]
 	public void SlotTileOvershootsThenSettlesOnItsCell()
 	{
-		Player.Fast = true;
-		Player.Reset();
+		GameHarness.FreshPlayer();
 		SlotTile tile = new GameObject("Tile").AddComponent<SlotTile>();
 		tile.Height = 100f;
 
@@ -80,9 +78,7 @@ public class PluginTests
 	[Fact]
 	public void EncryptedUserValuesSurviveARestartAndAreNotStoredInPlain()
 	{
-		Player.DataFolder = Path.Combine(Path.GetTempPath(), "plugin-tests-" + System.Guid.NewGuid().ToString("N"));
-		Player.Fast = true;
-		Player.Reset();
+		GameHarness.FreshPlayer();
 		UserData.instance.classIndex = 3;
 		UserData.instance.isChangedClass = true;
 

@@ -16,13 +16,7 @@ public class RewardTests
 	{
 		System.DateTime start = game.Server.Now;
 		game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
-		game.Load("Splash");
-		FrameBase offer = null;
-		Assert.True(game.RunUntil(() => (offer = GameHarness.Find<FrameModalProductPackage>("RootMain/FrameModalProductPackage(Clone)")) != null
-			&& offer.IsActive()), "Main did not open");
-		Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickClose");
-		Player.Run(1f);
-		return (RootMain)RootData.instance.m_RootView;
+		return game.OpenGameRoomOfferClosed();
 	}
 
 	/// <summary>A player who joined before, with that much gold, whose guest id the game keeps.</summary>

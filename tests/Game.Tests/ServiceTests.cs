@@ -9,11 +9,8 @@ public class ServiceTests
 {
     static void FreshPlayer()
     {
-        Player.DataFolder = Path.Combine(Path.GetTempPath(), "service-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Player.DataFolder);
-        Player.Fast = true;
+        GameHarness.FreshPlayer();
         Services.AppStore.SetPaying(false);
-        Player.Reset();
     }
 
     [Fact]

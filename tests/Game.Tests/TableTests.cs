@@ -8,14 +8,6 @@ using Xunit;
 // Issues 7 and 8: the game's tables and its string table load through the game's own code.
 public class TableTests
 {
-    static void FreshPlayer()
-    {
-        Player.DataFolder = Path.Combine(Path.GetTempPath(), "table-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Player.DataFolder);
-        Player.Fast = true;
-        Player.Reset();
-    }
-
     // MgrTable logs a cell it can't read and goes on: the log is where a parse error shows.
     static string LoadTables()
     {
@@ -37,7 +29,7 @@ public class TableTests
     [Fact]
     public void LoadTableDataLoadsEveryTableWithItsRows()
     {
-        FreshPlayer();
+        GameHarness.FreshPlayer();
         string log = LoadTables();
 
         Assert.DoesNotContain("Exception", log);
@@ -78,7 +70,7 @@ public class TableTests
     [Fact]
     public void TutorialRaceHoldsTheBetsTheTutorialPays()
     {
-        FreshPlayer();
+        GameHarness.FreshPlayer();
         LoadTables();
 
         // RootTutorial.Initialize sets these payouts by indexer on the race the game stages.
@@ -99,7 +91,7 @@ public class TableTests
             server.Start();
             ServerProcess.SERVER_URL_LIVE = ServerProcess.SERVER_URL_TEST = server.BaseUrl;
             ServerProcess.SERVER_URL_IP = server.IpUrl;
-            FreshPlayer();
+            GameHarness.FreshPlayer();
             PlayerPrefs.SetString(UserData.LOCAL_LANGUAGE, "xx");
 
             UILabel label = new GameObject("RootEntry").AddComponent<RootEntry>().transform.FindChild("labelState").GetComponent<UILabel>();
@@ -112,7 +104,7 @@ public class TableTests
     [Fact]
     public void LanguageCodesAndTheLanguageChangeMessage()
     {
-        FreshPlayer();
+        GameHarness.FreshPlayer();
         Assert.Equal(Language.CHINESE_TRADITION, StringTable.GetVaildLanguageCode("zh", "TW"));
         Assert.Equal(Language.CHINESE_SIMPLIFIED, StringTable.GetVaildLanguageCode("zh", "CN"));
         Assert.Equal(Language.GERMAN, StringTable.GetVaildLanguageCode("de", "DE"));
