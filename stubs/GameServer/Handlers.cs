@@ -12,6 +12,8 @@ namespace GameServer
 		public int JoinGold = 100000, JoinCash = 10, JoinTickets = 5;
 		public const int LinkRewardTickets = 30, InviteRewardTickets = 1, InviteDailyLimit = 10, CashSpinPrice = 1;
 		public const string PackageSku = "package_1";
+		/// <summary>Off: every purchase is refused. Only a test's own code switches it on, on the server it made.</summary>
+		public bool AcceptReceipts;
 
 		JsonData Dispatch(string endpoint, string type, JsonData request)
 		{
@@ -122,7 +124,7 @@ namespace GameServer
 				return r;
 			}
 
-			// ---- shop.php (purchases, verified by the store's receipt only) ----
+			// ---- shop.php (purchases: refused unless a test switched receipts on, then verified by the store's receipt) ----
 			case "shop:6":
 			{
 				a = ById(request);
@@ -379,11 +381,13 @@ namespace GameServer
 			return r;
 		}
 
-		/// <summary>Accepts a purchase only on the store's receipt: signed_data (or receipt) is the store's JSON naming
-		/// the product (productId) with an order id or purchase token never used before; a Google Play one carries a
-		/// signature.</summary>
+		/// <summary>Refuses every purchase unless a test has switched receipts on (AcceptReceipts); then accepts one on
+		/// the store's receipt: signed_data (or receipt) is the store's JSON naming the product (productId) with an order
+		/// id or purchase token never used before; a Google Play one carries a signature.</summary>
 		void Verify(JsonData data, string sku)
 		{
+			if (!AcceptReceipts)
+				throw new ServerError("418", "purchase not verified");
 			string raw = Str(data, "signed_data");
 			bool google = raw != "";
 			if (!google) raw = Str(data, "receipt");

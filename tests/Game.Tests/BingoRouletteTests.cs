@@ -1,4 +1,4 @@
-// Issues 12 and 13: a bingo round in the game room's bingo tab, and the ticket roulette, from Splash against the server
+// A bingo round in the game room's bingo tab, and the ticket roulette, from Splash against the server
 // stand-in. The bingo tab opens from the Platinum class or VIP level 5 (RootView.LockGames): the bingo tests log in to
 // such an account record.
 using System.Collections.Generic;

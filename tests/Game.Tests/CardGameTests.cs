@@ -1,4 +1,4 @@
-// Issue 14: the slot with its high-low double-up, video poker with its double-up, and baccarat, played from the
+// The slot with its high-low double-up, video poker with its double-up, and baccarat, played from the
 // game tabs of Main as a user plays them, then the rules they rest on.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 11: the derby cycle from Main's game room against the server stand-in: bets through the betting modal, the
+// The derby cycle from Main's game room against the server stand-in: bets through the betting modal, the
 // race from its section times to the result, the winnings credited, the next race's betting; the race detail.
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 3: the stand-in engine as the game's jobs rest on it, driven through the game's own behaviours.
+// The stand-in engine as the game's jobs rest on it, driven through the game's own behaviours.
 public class EngineTests
 {
     [Fact]

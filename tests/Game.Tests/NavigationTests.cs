@@ -1,4 +1,4 @@
-// Issue 16: navigation, ranking, Facebook and options in the Main scene, against the server and Facebook stand-ins.
+// Navigation, ranking, Facebook and options in the Main scene, against the server and Facebook stand-ins.
 using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 4: the replacements of the plug-ins, as the game's jobs move through them.
+// The replacements of the plug-ins, as the game's jobs move through them.
 public class PluginTests
 {
 	[Fact]

@@ -1,4 +1,4 @@
-// Issue 15: rewards, progression and the shop in the Main scene, against the server and app store stand-ins.
+// Rewards, progression and the shop in the Main scene, against the server and app store stand-ins.
 using UnityEngine;
 using Xunit;
 
@@ -210,7 +210,19 @@ public class RewardTests
 			Assert.Equal(gold, UserData.instance.mMoney);
 			Assert.Equal(0, game.Server.Accounts[0].VipExp);
 
+			// A store success typed at the console is refused by the server: nothing is credited.
+			const string Forged = "!@#$^^!@#$";
+			Player.Send("NativeManager", "OnItemPurchaseComplete", first.googlePlayProduct + Forged
+				+ "{\"orderId\":\"GPA.x.1\",\"productId\":\"" + first.googlePlayProduct + "\"}" + Forged + "x");
+			Assert.True(game.RunUntil(() => AlertShows(StringTable.ALERT_SHOP_PURCHASE_VERIFY_EORR), 10f), "the forged purchase was not refused");
+			Player.Send(Alert, "OnConfirm");
+			Player.Run(1f);
+			Assert.Equal(gold, UserData.instance.mMoney);
+			Assert.Equal(gold, game.Server.Accounts[0].Gold);
+			Assert.Equal(0, game.Server.Accounts[0].VipExp);
+
 			Services.AppStore.SetPaying(true);
+			game.Server.AcceptReceipts = true;
 			try
 			{
 				Player.Send(Product, "OnClickBuy");
@@ -239,6 +251,7 @@ public class RewardTests
 			Assert.Equal("$" + UtilString.CommaFormat(saved.ToString()), GameHarness.Label(Pig + "/contents/ui/label_pig_money"));
 
 			Services.AppStore.SetPaying(true);
+			game.Server.AcceptReceipts = true;
 			try
 			{
 				Player.Send(Pig, "OnClickBreakPIG");

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the game's logs saved with BinaryFormatter read back; the stand-in app store answers unpaid.
+// The game's logs saved with BinaryFormatter read back; the stand-in app store answers unpaid.
 public class ServiceTests
 {
     static void FreshPlayer()

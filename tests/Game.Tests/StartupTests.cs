@@ -1,4 +1,4 @@
-// Issue 10: the startup job, from the first scene to the game room, against the server stand-in.
+// The startup job, from the first scene to the game room, against the server stand-in.
 using System.Linq;
 using UnityEngine;
 using Xunit;

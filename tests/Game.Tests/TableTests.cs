@@ -5,7 +5,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// Issues 7 and 8: the game's tables and its string table load through the game's own code.
+// The game's tables and its string table load through the game's own code.
 public class TableTests
 {
     // MgrTable logs a cell it can't read and goes on: the log is where a parse error shows.

@@ -1,4 +1,4 @@
-// Issue 17: the tutorial of a first start, from Splash through its steps (taps, its own buttons, the betting and
+// The tutorial of a first start, from Splash through its steps (taps, its own buttons, the betting and
 // racing notifications) to the saved "tutorial" file, Entry and Main.
 using System.IO;
 using UnityEngine;
