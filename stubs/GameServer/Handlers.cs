@@ -178,7 +178,7 @@ namespace GameServer
 					list.Add(RankJson(each, score(each)));
 				r["rank"] = list;
 				JsonData me = RankJson(a, score(a));
-				me["rank"] = ranked.IndexOf(a) + 1;
+				me["rank"] = score(a) > 0 ? ranked.IndexOf(a) + 1 : 0;
 				r["me"] = me;
 				if (type == "7") r["endTime"] = (int)(RankPeriodEnd() - UnixNow);
 				return r;

@@ -1,7 +1,8 @@
 // A plain stand-in of the Facebook SDK's sign-in (Facebook.Unity), not the real one; it never reaches the network.
 // FB.Init calls back; nobody is logged in until the game asks to log in, then a local test identity is. Graph
-// requests are answered from that identity (no friends unless a test adds some); app requests and feed posts are
-// recorded (FB.Requests, FB.Posts). Profile pictures are not fetched.
+// requests are answered from that identity (a friend who plays, whose account the server stand-in starts with, and an
+// invitable friend; tests may add more); app requests and feed posts are recorded (FB.Requests, FB.Posts). Profile
+// pictures are not fetched.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,9 +48,13 @@ namespace Facebook.Unity
     public static class FB
     {
         public const string TestUserId = "100000000000001", TestUserName = "Test Player";
+        /// <summary>The identity's friend who plays (the server stand-in's other player) and the friend it may invite.</summary>
+        public const string FriendId = "100000000000002", FriendName = "Friend Player", InvitableId = "invitable-100000000000003", InvitableName = "Invitable Friend";
 
         static readonly List<Dictionary<string, string>> friends = new List<Dictionary<string, string>>();
         static readonly List<Dictionary<string, string>> invitable = new List<Dictionary<string, string>>();
+
+        static FB() { Reset(); }
 
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
@@ -65,12 +70,14 @@ namespace Facebook.Unity
             (invitable ? FB.invitable : friends).Add(new Dictionary<string, string> { ["name"] = name, ["id"] = id });
         }
 
-        /// <summary>Tests: not initialized, logged out, no friends, nothing sent.</summary>
+        /// <summary>Tests: not initialized, logged out, the identity's own friends only, nothing sent.</summary>
         public static void Reset()
         {
             IsInitialized = false;
             AccessToken.CurrentAccessToken = null;
             friends.Clear(); invitable.Clear(); Posts.Clear(); Requests.Clear();
+            AddFriend(FriendId, FriendName);
+            AddFriend(InvitableId, InvitableName, true);
         }
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)

@@ -65,7 +65,7 @@ public class DerbyTests
 			// The next match's countdown leads to the next race's betting, and the money reaches the server.
 			Assert.True(game.RunUntil(() => RootData.instance.m_BettingState == BettingState.Betting
 				&& RootData.instance.m_CurrentRaceData.endDate == race.endDate + GameServer.Races.Interval, 60), "no next race");
-			Assert.True(game.RunUntil(() => game.Server.Accounts[0].Gold == gold - stake + payout, 10), "the server did not get the money");
+			Assert.True(game.RunUntil(() => game.Account.Gold == gold - stake + payout, 10), "the server did not get the money");
 			Assert.Equal(UtilString.MoneySimpleFormat(0), GameHarness.Label(Derby + "/label_betting"));
 		}
 	}

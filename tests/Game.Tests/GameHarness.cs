@@ -41,6 +41,12 @@ public sealed class GameHarness : IDisposable
 		Player.Reset();
 	}
 
+	/// <summary>The server's account of the guest id the game keeps (the server also holds the Facebook friend's).</summary>
+	public GameServer.Account Account
+	{
+		get { return Server.FindAccount(guestId: EncryptedPlayerPrefs.GetString(UserData.LOCAL_GUEST_ID, "")); }
+	}
+
 	public void Load(string scene)
 	{
 		Player.LoadScene(scene);

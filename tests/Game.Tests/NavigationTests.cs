@@ -91,58 +91,54 @@ public class NavigationTests
 	{
 		using (GameHarness game = new GameHarness())
 		{
-			GameServer.Account second = Rival(game, "201", "Second", 2000);
-			GameServer.Account first = Rival(game, "202", "First", 9000);
-			second.PlayInfo["horse_single"] = 4;
-			second.PlayInfo["horse_single_win"] = 1;
-			first.LastRankScore = 500;
+			Rival(game, "201", "Rival", 2000);
 			RootMain main = game.OpenGameRoomOfferClosed();
 			ToLobby(game, main);
 
+			// The friend the server starts with leads; a player who has not scored has no rank.
 			RankListItem[] rows = Rows<RankListItem>(Lobby + "/contents_rank/scroll_rank");
-			Assert.Equal(new[] { "First", "Second" }, rows.Select(r => r.m_rankData.nickName));
+			Assert.Equal(new[] { FB.FriendName, "Rival" }, rows.Select(r => r.m_rankData.nickName));
 			Assert.Equal(new[] { "1", "2" }, rows.Select(r => r.transform.FindChild("label_rank").GetComponent<UILabel>().text));
+			Assert.False(Player.FindPath(Lobby + "/contents_rank/myInfo/label_rank").activeSelf);
 			Assert.Matches(@"^(\d+day )?\d\d:\d\d:\d\d$", GameHarness.Label(Lobby + "/RankInfo/label_end_time"));
 
-			rows[1].SendMessage("OnClickFacebookHome");
+			rows[0].SendMessage("OnClickFacebookHome");
 			Assert.True(game.RunUntil(() => !main.IsLoadingActive(), 10f));
-			Assert.Equal("25%", rows[1].transform.FindChild("tooltip_score/label_win_hit_rate").GetComponent<UILabel>().text);
+			Assert.Equal("25%", rows[0].transform.FindChild("tooltip_score/label_win_hit_rate").GetComponent<UILabel>().text);
 
 			Player.Send(Lobby, "OnClickRankReward");
 			Assert.True(game.RunUntil(() => main.GetFrame(FRAME_NAME.ModalRank) != null && main.GetFrame(FRAME_NAME.ModalRank).IsActive(), 10f));
-			Assert.Equal(new[] { "First" }, Rows<RankListItem>("RootMain/FrameModalRank(Clone)/scroll_last_rank").Select(r => r.m_rankData.nickName));
+			Assert.Equal(new[] { FB.FriendName }, Rows<RankListItem>("RootMain/FrameModalRank(Clone)/scroll_last_rank").Select(r => r.m_rankData.nickName));
 		}
 	}
 
 	[Fact]
-	public void FacebookLoginLinksTheAccountAndGrantsTheFirstLinkTickets()
+	public void FacebookLoginLinksTheAccountAndATicketGoesToTheFriend()
 	{
 		FB.Reset();
 		try
 		{
 			using (GameHarness game = new GameHarness())
 			{
-				GameServer.Account friend = Rival(game, "300", "Friend", 100);
-				FB.AddFriend("300", "Friend");
 				RootMain main = game.OpenGameRoomOfferClosed();
 				ToLobby(game, main);
-				GameServer.Account me = game.Server.Accounts.First(a => a.FacebookId == "");
+				GameServer.Account me = game.Account;
 				int tickets = me.Tickets;
 				LogIn(game, main);
 
 				Assert.Equal(FB.TestUserId, me.FacebookId);
 				Assert.Equal(tickets + GameDefine.FACEBOOK_LINK_REWARD_TICKET, me.Tickets);
 				Assert.Equal(me.Tickets.ToString(), GameHarness.Label("RootMain/CommonView/label_ticket"));
-				Assert.Contains("300", me.Friends);
+				Assert.Contains(FB.FriendId, me.Friends);
 				Assert.True(Player.FindPath(Lobby + "/contents_rank/button_friend").activeSelf);
 
 				Player.Send(Lobby, "OnClickRankTab", Lobby + "/contents_rank/button_friend");
-				RankListItem row = Rows<RankListItem>(Lobby + "/contents_rank/scroll_friend").Single();
-				Assert.Equal("Friend", row.m_rankData.fb_name);
+				RankListItem row = Rows<RankListItem>(Lobby + "/contents_rank/scroll_friend").Single(r => r.m_rankData.fb_id == FB.FriendId);
+				Assert.Equal(FB.FriendName, row.m_rankData.fb_name);
 				row.SendMessage("OnClickSendTicket");
-				Assert.True(game.RunUntil(() => !main.IsLoadingActive(), 10f));
-				Assert.Equal(new[] { "300" }, FB.Requests.Single().To);
-				Assert.Contains(friend.Mails, m => m.Reward == 2 && m.From == FB.TestUserName);
+				Assert.True(game.RunUntil(() => GameHarness.Label(Alert + "/contents/label_message") == StringTable.ALERT_SEND_TICKET_COMPLETE, 10f), "no alert");
+				Assert.Equal(new[] { FB.FriendId }, FB.Requests.Single().To);
+				Assert.Contains(game.Server.FindAccount(facebookId: FB.FriendId).Mails, m => m.Reward == 2 && m.From == FB.TestUserName);
 			}
 		}
 		finally { FB.Reset(); }
@@ -156,7 +152,6 @@ public class NavigationTests
 		{
 			using (GameHarness game = new GameHarness())
 			{
-				FB.AddFriend("400", "Invitee", true);
 				RootMain main = game.OpenGameRoomOfferClosed();
 				ToLobby(game, main);
 				LogIn(game, main);
@@ -165,12 +160,14 @@ public class NavigationTests
 
 				Player.Send(Lobby, "OnClickRankTab", Lobby + "/contents_rank/button_invite");
 				InviteListItem row = Rows<InviteListItem>(Lobby + "/contents_rank/scroll_invite").Single();
+				Assert.Equal(FB.InvitableName, row.m_userData.name);
 				row.SendMessage("OnClickInvite");
 				Assert.True(game.RunUntil(() => !main.IsLoadingActive(), 10f));
 
-				Assert.Equal(new[] { "400" }, FB.Requests.Single().To);
+				Assert.Equal(new[] { FB.InvitableId }, FB.Requests.Single().To);
 				Assert.Equal(tickets + 1, me.Tickets);
-				Assert.Equal(me.Tickets, UserData.instance.m_ticket);
+				Assert.True(game.RunUntil(() => GameHarness.Label("RootMain/CommonView/label_ticket") == me.Tickets.ToString(), 10f), "the ticket was not shown");
+				Assert.False(row.transform.FindChild("button_invite").gameObject.activeSelf);
 			}
 		}
 		finally { FB.Reset(); }

@@ -38,7 +38,7 @@ public class RewardTests
 	/// <summary>Runs until the HUD shows the gold and, where the job syncs it, the server has it.</summary>
 	static void Credited(GameHarness game, long gold, bool synced = true)
 	{
-		Assert.True(game.RunUntil(() => (!synced || game.Server.Accounts[0].Gold == gold) && UserData.instance.mMoney == gold
+		Assert.True(game.RunUntil(() => (!synced || game.Account.Gold == gold) && UserData.instance.mMoney == gold
 			&& GameHarness.Label("RootMain/CommonView/label_gold") == UtilString.CommaFormat(gold.ToString()), 20f), "gold " + gold + " not synced");
 	}
 
@@ -75,7 +75,7 @@ public class RewardTests
 			Assert.True(game.RunUntil(() => AlertShows("Welcome! A gift of gold to start with."), 10f), "no reward alert");
 			Credited(game, gold + 50000);
 			Assert.Equal(2, UserData.instance.m_listMailData.Count);
-			Assert.Equal(2, game.Server.Accounts[0].Mails.Count);
+			Assert.Equal(2, game.Account.Mails.Count);
 			Assert.Equal("Welcome! Some gems for the shop and the roulette.", GameHarness.Label(Mail + "/label_message"));
 		}
 	}
@@ -98,7 +98,7 @@ public class RewardTests
 			Assert.True(game.RunUntil(() => AlertShows(StringTable.ALERT_DAILY_REWARD), 10f), "no reward alert");
 			Credited(game, gold + 1000);
 			Assert.True(UserData.instance.GetDailyData(0).completed);
-			Assert.Contains(0, game.Server.Accounts[0].DailyClaims);
+			Assert.Contains(0, game.Account.DailyClaims);
 			Assert.False(row.Find("button_reward").gameObject.activeSelf);
 			Assert.True(row.Find("label_completed").gameObject.activeSelf);
 		}
@@ -208,7 +208,7 @@ public class RewardTests
 			Assert.True(game.RunUntil(() => AlertShows(StringTable.ALERT_SHOP_PURCHASE_FAIL), 10f), "no purchase-failed alert");
 			Player.Send(Alert, "OnConfirm");
 			Assert.Equal(gold, UserData.instance.mMoney);
-			Assert.Equal(0, game.Server.Accounts[0].VipExp);
+			Assert.Equal(0, game.Account.VipExp);
 
 			// A store success typed at the console is refused by the server: nothing is credited.
 			const string Forged = "!@#$^^!@#$";
@@ -218,8 +218,8 @@ public class RewardTests
 			Player.Send(Alert, "OnConfirm");
 			Player.Run(1f);
 			Assert.Equal(gold, UserData.instance.mMoney);
-			Assert.Equal(gold, game.Server.Accounts[0].Gold);
-			Assert.Equal(0, game.Server.Accounts[0].VipExp);
+			Assert.Equal(gold, game.Account.Gold);
+			Assert.Equal(0, game.Account.VipExp);
 
 			Services.AppStore.SetPaying(true);
 			game.Server.AcceptReceipts = true;
@@ -228,7 +228,7 @@ public class RewardTests
 				Player.Send(Product, "OnClickBuy");
 				Assert.True(game.RunUntil(() => AlertShows(StringTable.ALERT_SHOP_PURCHASE_SUCCESS), 10f), "no purchase alert");
 				Credited(game, gold + first.saleCoin);
-				Assert.Equal(first.vipPoint, game.Server.Accounts[0].VipExp);
+				Assert.Equal(first.vipPoint, game.Account.VipExp);
 			}
 			finally
 			{

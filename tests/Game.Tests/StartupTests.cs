@@ -23,14 +23,14 @@ public class StartupTests
 				}
 				RootMain main = Object.FindObjectOfType(typeof(RootMain)) as RootMain;
 				return main != null && main.GetActiveMainFrame() is FrameMainGameRoom && RootData.instance.m_CurrentRaceData != null
-					&& game.Server.Accounts.Count == 1
-					&& GameHarness.Label("RootMain/CommonView/label_gold") == UtilString.CommaFormat(game.Server.Accounts[0].Gold.ToString());
+					&& game.Account != null
+					&& GameHarness.Label("RootMain/CommonView/label_gold") == UtilString.CommaFormat(game.Account.Gold.ToString());
 			});
 
 			Assert.True(entered, "Splash did not lead to Entry");
 			Assert.True(progress >= 0.8f, "the progress bar stopped at " + progress);
 			Assert.True(opened, "Main did not open on the game room with the account's gold");
-			GameServer.Account account = game.Server.Accounts.Single();
+			GameServer.Account account = game.Account;
 			Assert.Equal(account.Cash.ToString(), GameHarness.Label("RootMain/CommonView/label_cash"));
 			Assert.Equal(account.Tickets.ToString(), GameHarness.Label("RootMain/CommonView/label_ticket"));
 			Assert.Equal(account.VipLevel.ToString(), GameHarness.Label("RootMain/CommonView/label_vip"));
@@ -59,7 +59,7 @@ public class StartupTests
 			Assert.Null(Object.FindObjectOfType(typeof(RootMain)) as RootMain);
 			Assert.Equal(StringTable.ALERT_NONE_ACCOUNT, GameHarness.Label("RootEntry/FrameModalAlert(Clone)/contents/label_message"));
 			Assert.Equal("", UserData.instance.GuestId);
-			Assert.Empty(game.Server.Accounts);
+			Assert.Single(game.Server.Accounts); // the friend's only: no account was made
 
 			Player.Send("RootEntry/FrameModalAlert(Clone)", "OnConfirm");
 			Assert.True(Player.QuitRequested);
