@@ -66,6 +66,10 @@ public class FrameModalProductPackage : FrameBase {
         m_Type = FRAME_TYPE.Modal;
     }
     
+    public override void Escape() {
+        OnClickClose();
+    }
+    
     public override void OnEnter() {
         base.OnEnter();
         gameObject.SetActive(true);

@@ -1,7 +1,7 @@
 // The scenes and prefabs of the game, which Unity keeps as assets, declared for the stand-in player: for each, the
-// objects that the code finds globally or that must carry a component, and the inspector values that the code reads
-// and never sets. Everything else that a lookup asks for is made on demand by the engine. Shared by the start and
-// the tests.
+// objects that the code finds globally or that must carry a component, the inspector values that the code reads
+// and never sets, and the clip events whose handlers the code holds and waits on. Everything else that a lookup asks
+// for is made on demand by the engine. Shared by the start and the tests.
 using System;
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
@@ -25,9 +25,16 @@ public static class Scenes
 
 		Frame<FrameMainGameRoom>("MainGameRoom", (go, f) => f.TextureBackground = Add<UITexture>(go, "texture_background"));
 		Frame<FrameMainLobbyRoom>("MainLobbyRoom", LobbyRoom);
-		foreach (string name in new[] { "Alert", "AttendMonth", "AttendWeek", "Betting", "ClassUp", "Evaluate", "Help", "Notice",
+		foreach (string name in new[] { "Alert", "AttendMonth", "AttendWeek", "ClassUp", "Evaluate", "Help", "Notice",
 			"PlayerInfo", "ProductPackage", "VipLevelUp" })
 			Frame("Modal" + name, typeof(FrameBase).Assembly.GetType("FrameModal" + name));
+		// The betting modal's hide: the half second its close waits, at whose end the clip's event ends the leave.
+		Frame<FrameModalBetting>("ModalBetting", (go, f) =>
+		{
+			AnimationClip hide = new AnimationClip { length = 0.5f };
+			hide.AddEvent(new AnimationEvent { functionName = "OnAnimationFinished", time = 0.5f });
+			go.AddComponent<Animation>().AddClip(hide, "BettingPopupHide");
+		});
 		// The music toggle: a click flips it, then its button calls the frame.
 		Frame<FrameModalOption>("ModalOption", (go, f) =>
 		{
@@ -300,6 +307,7 @@ public static class Scenes
 		{
 			GameObject go = new GameObject("Frame" + name);
 			T frame = go.AddComponent<T>();
+			Panel(go, name);
 			fill?.Invoke(go, frame);
 			return go;
 		});
@@ -311,8 +319,16 @@ public static class Scenes
 		{
 			GameObject go = new GameObject("Frame" + name);
 			go.AddComponent(type);
+			Panel(go, name);
 			return go;
 		});
+	}
+
+	/// <summary>A modal's panel, whose depth orders the modals as they show: the menus under the popups, the alert on top.</summary>
+	static void Panel(GameObject go, string name)
+	{
+		if (name.StartsWith("Modal"))
+			go.AddComponent<UIPanel>().depth = name == "ModalAlert" ? 30 : Array.IndexOf(new[] { "ModalMail", "ModalDaily", "ModalShop", "ModalOption" }, name) >= 0 ? 10 : 20;
 	}
 
 	/// <summary>A list row prefab that a frame instantiates (the inspector's item prefab): its root carries T.</summary>

@@ -1,5 +1,6 @@
-// Stand-in of the Unity player: what keeps state only (Debug to standard output, assets, audio, animation, colliders,
-// renderers, particles, cameras, GUI, Screen, SystemInfo, attributes and enums). Nothing is drawn or played.
+// Stand-in of the Unity player: what keeps state only (Debug to standard output, assets, audio, animation and the
+// events its clips declare, colliders, renderers, particles, cameras, GUI, Screen, SystemInfo, attributes and enums).
+// Nothing is drawn or played.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -150,17 +151,27 @@ namespace UnityEngine
     public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-    public class AnimationClip : Object
+    public class AnimationEvent
     {
-        public float length { get; set; }
+        public string functionName { get; set; }
+        public float time { get; set; }
     }
 
-    // While playing, time runs on with the game time at speed; a clip with a length that does not loop stops and
-    // rewinds once a frame finds it at its end, as in Unity (a blank clip, of no length, plays on).
+    public class AnimationClip : Object
+    {
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public float length { get; set; }
+        public void AddEvent(AnimationEvent evt) => events.Add(evt);
+    }
+
+    // While playing, time runs on with the game time at speed, and the clip's events that it passes are sent to its
+    // object if that is active; a clip with a length that does not loop stops and rewinds once a frame finds it at its
+    // end, as in Unity (a blank clip, of no length, plays on).
     public class AnimationState
     {
         float t, at, rate = 1f;
         bool on;
+        internal Animation owner;
         public string name { get; internal set; }
         public AnimationClip clip { get; internal set; }
         public float time { get { Run(); return t; } set { Run(); t = value; } }
@@ -168,14 +179,21 @@ namespace UnityEngine
         public float length => clip.length;
         public WrapMode wrapMode { get; set; }
         public int layer { get; set; }
-        internal bool playing { get { Run(); return on; } set { Run(); on = value; } }
+        internal bool playing
+        {
+            get { Run(); return on; }
+            set { Run(); on = value; if (on && clip.events.Count > 0 && !Animation.timed.Contains(this)) Animation.timed.Add(this); }
+        }
         public void AddMixingTransform(Transform mix) { }
 
         void Run()
         {
+            List<AnimationEvent> passed = null;
             if (on && Time.time > at)
             {
+                float from = t > 0 ? t : -1;
                 t += (Time.time - at) * rate;
+                passed = clip.events.FindAll(e => e.time > from && e.time <= t);
                 if (clip.length > 0 && t >= clip.length && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong)
                 {
                     if (wrapMode == WrapMode.ClampForever) t = clip.length;
@@ -183,22 +201,26 @@ namespace UnityEngine
                 }
             }
             at = Time.time;
+            if (passed != null && owner.gameObject.activeInHierarchy && owner.enabled)
+                foreach (AnimationEvent e in passed) owner.SendMessage(e.functionName);
         }
     }
 
-    // Clip states by name, made on demand with a blank clip; playing is state only.
+    // Clip states by name, made on demand with a blank clip; the states whose clips declare events are run each frame.
     public class Animation : Behaviour
     {
+        internal static readonly List<AnimationState> timed = new List<AnimationState>();
         [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationState this[string name]
         {
             get
             {
                 if (!states.TryGetValue(name, out AnimationState s))
-                    states[name] = s = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+                    states[name] = s = new AnimationState { name = name, clip = new AnimationClip { name = name }, owner = this };
                 return s;
             }
         }
+        internal static void RunEvents() { foreach (AnimationState s in timed.ToArray()) if (s.owner.destroyed || !s.playing) timed.Remove(s); }
         public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.playing) return true; return false; } }
         public AnimationClip GetClip(string name) => this[name].clip;
         public void AddClip(AnimationClip clip, string newName) => this[newName].clip = clip;

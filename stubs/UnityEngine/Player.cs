@@ -88,6 +88,7 @@ namespace UnityEngine
             Time.deltaTime = saved;
             CallAll("Update");
             RunCoroutines(0);
+            Animation.RunEvents();
             CallAll("LateUpdate");
             RunCoroutines(2);
             ProcessDestroys();
