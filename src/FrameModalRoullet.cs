@@ -350,7 +350,10 @@ public class FrameModalRoullet : FrameBase
 
     public void OnClickCashTab()
     {
+        BaseSingleton<MgrSound>.Instance.PlaySound(CommonSound.COMMON_CLICK_1, SoundLayer.Popup);
 
+        InitCashState();
+        showMachine(1);
     }
 
     void showMachine(int type)

@@ -158,12 +158,19 @@ public class BingoRouletteTests
 		}
 	}
 
+	/// <summary>The cell the machine's wheel stopped on.</summary>
+	static int StopCell(string machine)
+	{
+		Transform wheel = Player.FindPath(Roullet + "/" + machine).transform.Find("Wheel");
+		return (int)System.Math.Round(wheel.localRotation.eulerAngles.z / RoulletDefine.CELL_ANGLE) % RoulletDefine.CELL_COUNT;
+	}
+
 	[Fact]
-	public void TicketSpinTakesTheTicketsAndCreditsTheCellAmount()
+	public void TicketAndCashSpinsTakeTheirCostAndCreditTheCellAmount()
 	{
 		using (GameHarness game = new GameHarness())
 		{
-			GameServer.Account account = ToGameRoom(game, new GameServer.Account { Gold = 100000, Tickets = 5 });
+			GameServer.Account account = ToGameRoom(game, new GameServer.Account { Gold = 100000, Tickets = 5, Cash = 2 });
 			Player.Send("RootMain", "OnRoulletShow");
 			Player.Run(1f);
 			long gold = UserData.instance.mMoney;
@@ -173,9 +180,7 @@ public class BingoRouletteTests
 			Assert.True(game.RunUntil(() => collect.activeSelf, 30f), "no reward shown");
 
 			Assert.Equal(0, account.Tickets);
-			Transform wheel = Player.FindPath(Roullet + "/RoulletMachineFree").transform.Find("Wheel");
-			int cell = (int)System.Math.Round(wheel.localRotation.eulerAngles.z / RoulletDefine.CELL_ANGLE) % RoulletDefine.CELL_COUNT;
-			long reward = MgrTable.GetList<CouponRoulletTableData>()[cell].amount * 5;
+			long reward = MgrTable.GetList<CouponRoulletTableData>()[StopCell("RoulletMachineFree")].amount * 5;
 			Assert.Equal("$" + UtilString.CommaFormat(reward.ToString()), GameHarness.Label(Roullet + "/AnimationManager/label_win_reward"));
 			Assert.Equal(gold + reward, UserData.instance.mMoney);
 
@@ -183,6 +188,19 @@ public class BingoRouletteTests
 			Assert.Equal("0", GameHarness.Label("RootMain/CommonView/label_ticket"));
 			Assert.True(game.RunUntil(() => GameHarness.Label("RootMain/CommonView/label_gold") == UtilString.CommaFormat((gold + reward).ToString()), 10f),
 				"HUD gold " + GameHarness.Label("RootMain/CommonView/label_gold"));
+
+			// The cash tab brings the cash machine and its spin button in front; a spin takes one gem.
+			Player.Send(Roullet, "OnClickCashTab");
+			Player.Run(1f);
+			Assert.True(Player.FindPath(Roullet + "/PanelCashControl").activeSelf);
+			Assert.False(Player.FindPath(Roullet + "/PanelCouponControl").activeSelf);
+			Assert.Equal(-400f, Player.FindPath(Roullet + "/RoulletMachineCash").transform.localPosition.x);
+			Player.Send(Roullet, "OnClickCashSpin");
+			Assert.True(game.RunUntil(() => collect.activeSelf, 30f), "no cash reward shown");
+			Assert.Equal(1, account.Cash);
+			long cashReward = MgrTable.GetList<CashRoulletTableData>()[StopCell("RoulletMachineCash")].amount;
+			Assert.Equal("$" + UtilString.CommaFormat(cashReward.ToString()), GameHarness.Label(Roullet + "/AnimationManager/label_win_reward"));
+			Assert.Equal(gold + reward + cashReward, UserData.instance.mMoney);
 		}
 	}
 
