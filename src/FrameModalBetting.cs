@@ -223,16 +223,16 @@ public class FrameModalBetting : FrameBase
 		// The bet slot comes from the first character of the button name, such as "3_BtnBetting",
 		// so button names must start with a single digit from 0 to 4.
 		int index = int.Parse (go.name.Substring (0, 1));
-		// This is the raw table value. For HALF and ALL IN slots it is the negative code, not a
-		// resolved amount, and that negative value reaches the money check and the logs below.
+		// The stake the bet takes: HALF (-100) and ALL IN (-200) resolve to half and all of the
+		// player's money, as the list items' BettingComplete resolves them.
 		long betMoney = UserData.instance.MyClassTableData.derbyBet[index];
+		if(betMoney == -100) betMoney = UserData.instance.mMoney / 2;
+		else if(betMoney == -200) betMoney = UserData.instance.mMoney;
 
 		if(betMoney > UserData.instance.mMoney || UserData.instance.mMoney <= 0)
 		{
 			m_Root.Notify(NOTIFICATION_TYPE.NeedMoney, "race", betMoney);
-			// Calling an IEnumerator method without StartCoroutine does not run its body, so this
-			// line does not play the hide or fire cancel.
-			close();
+			StartCoroutine ("close");
 			return;
 		}
 

@@ -100,6 +100,38 @@ public class DerbyTests
 	}
 
 	[Fact]
+	public void AllInBetSavesItsShareInThePiggyBankAndABetWithNothingLeftIsRefused()
+	{
+		using (GameHarness game = new GameHarness())
+		{
+			// A Platinum account, whose fifth stake is ALL IN, with no refill left today.
+			game.Server.Accounts.Add(new GameServer.Account { GuestId = "G10000001", Gold = 60000000, RoomClass = 3,
+				RefillCount = GameDefine.REFILL_MONEY_COUNT, Day = game.Server.Now.Date });
+			EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, "G10000001");
+			RaceData race = OpenBetting(game);
+			Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickClose");
+			long gold = UserData.instance.mMoney;
+			Player.Send(Derby + "/SingleView/BetSingleListItem_0", "OnClickBetting");
+			Player.Send(Modal, "OnClickBetting", Modal + "/content/4_BtnBetting");
+			Assert.Equal(0, UserData.instance.mMoney);
+			Assert.Equal((long)(UserData.instance.MyVipLevelTableData.type2 * gold), UserData.instance.getPigMoney());
+
+			// With no gold left the next bet brings the need-money prompt and closes the modal, the row unmarked.
+			string row = Derby + "/SingleView/BetSingleListItem_1";
+			Player.Send(row, "OnClickBetting");
+			Assert.True(Player.FindPath(row + "/sprite_bet_on").activeSelf);
+			Player.Send(Modal, "OnClickBetting", Modal + "/content/0_BtnBetting");
+			Assert.True(game.RunUntil(() => GameHarness.Label("RootMain/FrameModalAlert(Clone)/contents/label_message") == StringTable.ALERT_NOTENOUGH_MONEY_DECIDE, 10f),
+				"no need-money prompt");
+			game.RunUntil(() => false, 1f);
+			Assert.False(GameHarness.Find<FrameModalBetting>(Modal).IsActive());
+			Assert.False(Player.FindPath(row + "/sprite_bet_on").activeSelf);
+			Assert.False(Player.FindPath(row + "/sprite_bet_my").activeSelf);
+			Assert.Single(UserData.instance.m_dicBettingData[race.endDate.ToString()]);
+		}
+	}
+
+	[Fact]
 	public void RaceDetailOpensWithTheRacesHorses()
 	{
 		using (GameHarness game = new GameHarness())
