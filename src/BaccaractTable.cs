@@ -166,8 +166,7 @@ public class BaccaractTable : MonoBehaviour
 			RootData.instance.m_RootView.ApplyExp(GameType.Baccarat, 1);
 		}
 
-		// Each result branch shows only its own banner; Tie is not hidden on a banker or player
-		// win, so a banner from an earlier tie can stay visible.
+		// Each result branch shows only its own banner and hides the others.
 		m_Bettype = type;
 
 		if (type == BaccaratBetType.BANKER)
@@ -175,6 +174,7 @@ public class BaccaractTable : MonoBehaviour
 			m_SpriteResultBanker.gameObject.SetActive(true);
 			m_SpriteResultBanker.GetComponent<TweenAlpha>().ResetToBeginning();
 			m_SpriteResultPlayer.gameObject.SetActive(false);
+			m_SpriteResultTie.gameObject.SetActive(false);
 
 			MgrSound.Instance.PlaySound(CommonSound.BACCARAT_VOICE_BANKER_WIN, SoundLayer.Game, SoundTag.Baccarat);
 		}
@@ -183,6 +183,7 @@ public class BaccaractTable : MonoBehaviour
 			m_SpriteResultBanker.gameObject.SetActive(false);
 			m_SpriteResultPlayer.gameObject.SetActive(true);
 			m_SpriteResultPlayer.GetComponent<TweenAlpha>().ResetToBeginning();
+			m_SpriteResultTie.gameObject.SetActive(false);
 
 			MgrSound.Instance.PlaySound(CommonSound.BACCARAT_VOICE_PLAYER_WIN, SoundLayer.Game, SoundTag.Baccarat);
 		}

@@ -517,11 +517,11 @@ public class FrameSubVideopoker : FrameBase
 	}
 	
 	/// <summary>
-	/// Cycles the bet multiplier through 1..BET_MAX_COUNT and wraps back to 1. It is not allowed
-	/// after DOUBLE_LOSE, even though setButtonState enables the button then.
+	/// Cycles the bet multiplier through 1..BET_MAX_COUNT and wraps back to 1, in the states in
+	/// which setButtonState enables the button.
 	/// </summary>
 	public void OnClickBet() {
-		if (machine.state == VideopokerState.POKER_READY || machine.state == VideopokerState.POKER_LOSE) {
+		if (machine.state == VideopokerState.POKER_READY || machine.state == VideopokerState.POKER_LOSE || machine.state == VideopokerState.DOUBLE_LOSE) {
 			int betIndex = (machine.currentBetIndex + 1) % VideopokerMachine.BET_MAX_COUNT;
 			machine.currentBetIndex = betIndex;
 			updateBet();

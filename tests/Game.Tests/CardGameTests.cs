@@ -181,10 +181,14 @@ public class CardGameTests
 			}
 			Assert.False(poker.isPlaying);
 			Assert.Equal("0", GameHarness.Label(Poker + "/label_winpaid"));
+			// The bet button, enabled after the loss, raises the bet.
+			long bet = UserData.instance.MyClassTableData.videopokerBet[0];
+			Player.Send(Poker, "OnClickBet");
+			Assert.Equal((2 * bet).ToString(), GameHarness.Label(Poker + "/label_bet_amount"));
 			Player.Send(Poker, "OnClickPayout");
 			Player.Send(Poker, "OnClickDeal");
 			game.RunUntil(() => false, 2.5f);
-			Assert.Equal(money - UserData.instance.MyClassTableData.videopokerBet[0], UserData.instance.mMoney);
+			Assert.Equal(money - 2 * bet, UserData.instance.mMoney);
 		}
 	}
 
@@ -340,8 +344,9 @@ public class CardGameTests
 				Assert.True(game.RunUntil(() => fsm.ActiveStateName == "Result", 60f), round);
 				Assert.Equal(drawn, table.m_PlayerCardCount + "/" + table.m_BankerCardCount);
 				Assert.Equal(points, GameHarness.Label(Table + "/Score/Player/label_point_player") + "/" + GameHarness.Label(Table + "/Score/Banker/label_point_banker"));
-				UISprite banner = winner == "P" ? table.m_SpriteResultPlayer : winner == "B" ? table.m_SpriteResultBanker : table.m_SpriteResultTie;
-				Assert.True(banner.gameObject.activeSelf, round);
+				// Only the winner's banner shows, also after a tie.
+				Assert.Equal(winner, (table.m_SpriteResultPlayer.gameObject.activeSelf ? "P" : "") + (table.m_SpriteResultBanker.gameObject.activeSelf ? "B" : "")
+					+ (table.m_SpriteResultTie.gameObject.activeSelf ? "T" : ""));
 			}
 		}
 	}
