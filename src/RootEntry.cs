@@ -24,10 +24,10 @@ public class RootEntry : RootBase
 
     private int serverDataLoadCount;
     /// <summary>
-    /// Must equal the number of steps that increment serverDataLoadCount (nine here) or the "n of
+    /// Must equal the number of steps that increment serverDataLoadCount (eight here) or the "n of
     /// total" label will not reach its total.
     /// </summary>
-    private int serverDataLoadTotal = 9;
+    private int serverDataLoadTotal = 8;
 
     private List<string> productSkuList = new List<string>();
 

@@ -96,7 +96,7 @@ public class TableTests
 
             UILabel label = new GameObject("RootEntry").AddComponent<RootEntry>().transform.FindChild("labelState").GetComponent<UILabel>();
             Assert.True(Player.RunUntil(() => label.text != null && label.text.StartsWith("Loading server data"), 60));
-            Assert.Matches(@"^Loading server data \([1-9]/9\)$", label.text);
+            Assert.Matches(@"^Loading server data \([1-8]/8\)$", label.text);
             Assert.Equal("Win 3 double-ups on the slot machine", StringTable.GetTableString(MgrTable.GetList<DailyTableData>()[6].stringTable));
         }
     }
