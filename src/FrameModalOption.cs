@@ -92,9 +92,9 @@ public class FrameModalOption : FrameBase
         MgrSound.Instance.PlaySound(CommonSound.COMMON_CLICK_2, SoundLayer.Popup);
         FrameMainGameRoom mainGameRoom = (FrameMainGameRoom)RootBase.GetRoot.GetFrame(FRAME_NAME.MainGameRoom);
 
-        // Without the main game room frame the choice is written straight to prefs; otherwise the
-        // room is notified to change the music. Stored values are 1 for on and 2 for off.
-        if (mainGameRoom == null)
+        // Without an active main game room frame the choice is written straight to prefs; otherwise
+        // the room is notified to change the music. Stored values are 1 for on and 2 for off.
+        if (mainGameRoom == null || !mainGameRoom.gameObject.activeSelf)
         {
             Debug.Log("NULL !!!!");
             if (m_BgmToggle.value)

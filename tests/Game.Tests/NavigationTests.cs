@@ -10,7 +10,7 @@ public class NavigationTests
 	const string Lobby = "RootMain/FrameMainLobbyRoom(Clone)";
 	const string Alert = "RootMain/FrameModalAlert(Clone)";
 
-	static void ToLobby(GameHarness game, RootMain main)
+	internal static void ToLobby(GameHarness game, RootMain main)
 	{
 		Player.Send("RootMain", "OnClickHome");
 		Assert.True(game.RunUntil(() => RootData.instance.isLobbyRoom && !main.IsLoadingActive(), 30f), "the lobby did not open");
@@ -195,6 +195,17 @@ public class NavigationTests
 			Player.Send("RootMain", "OnClickMenu", "RootMain/CommonView/button_menus/4_option");
 			Player.Run(0.5f);
 			Assert.False(GameHarness.Find<UIToggle>("RootMain/FrameModalOption(Clone)/Toggle_BGM").value);
+
+			// Switched back on in the lobby, it stays on when the options open again.
+			Player.Send("RootMain/FrameModalOption(Clone)", "OnClickClose");
+			ToLobby(game, (RootMain)RootData.instance.m_RootView);
+			Player.Send("RootMain", "OnClickMenu", "RootMain/CommonView/button_menus/4_option");
+			Player.Run(0.5f);
+			Player.Send("RootMain/FrameModalOption(Clone)/Toggle_BGM", "OnClick");
+			Player.Send("RootMain/FrameModalOption(Clone)", "OnClickClose");
+			Player.Send("RootMain", "OnClickMenu", "RootMain/CommonView/button_menus/4_option");
+			Player.Run(0.5f);
+			Assert.True(GameHarness.Find<UIToggle>("RootMain/FrameModalOption(Clone)/Toggle_BGM").value);
 		}
 	}
 
