@@ -64,8 +64,8 @@ public class FrameModalPIG : FrameBase
 	{	
 		int curVipLevel = UserData.instance.mVipLevel;
 			
-		// curVipLevel is taken before the purchase for comparison afterwards; this action is never
-		// invoked in the code shown.
+		// curVipLevel is taken before the purchase for comparison afterwards, when the reward
+		// alert is confirmed.
 		Action vipLevelUP = () =>			
 		{
 			// vip level check
@@ -85,7 +85,7 @@ public class FrameModalPIG : FrameBase
 			Dictionary<RewardType, int> rewardDic = new Dictionary<RewardType,int>();
 			rewardDic.Add(RewardType.GOLD, totalSaleCoin);
 			
-			RootData.instance.m_RootView.ShowAlertReward(StringTable.ALERT_TITLE_SHOP, StringTable.ALERT_SHOP_PURCHASE_SUCCESS, rewardDic);
+			RootData.instance.m_RootView.ShowAlertReward(StringTable.ALERT_TITLE_SHOP, StringTable.ALERT_SHOP_PURCHASE_SUCCESS, rewardDic, vipLevelUP);
 			RootData.instance.m_RootView.Notify(NOTIFICATION_TYPE.UpdateMenuInfo);				
 		};
 		

@@ -121,8 +121,6 @@ public class FrameModalProductPackage : FrameBase {
         BaseSingleton<MgrSound>.Instance.PlaySound(CommonSound.COMMON_CLICK_1, SoundLayer.Popup);
 
         m_Root.DetachFrame(m_Name);
-        // Close calls m_callback but a successful purchase does not, so the caller is told only
-        // when the player dismisses the offer.
         m_callback();
     }
 
@@ -150,6 +148,7 @@ public class FrameModalProductPackage : FrameBase {
             RootData.instance.m_RootView.ShowAlertReward(StringTable.ALERT_TITLE_SHOP, StringTable.ALERT_SHOP_PURCHASE_SUCCESS, rewardList);
             
             m_Root.DetachFrame(m_Name);
+            m_callback();
         };
         
         Action failCallback = () => {

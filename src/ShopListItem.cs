@@ -25,7 +25,7 @@ public class ShopListItem : MonoBehaviour
         transform.FindChild("label_coin_original").GetComponent<UILabel>().text = UtilString.CommaFormat(m_tableData.saleCoin.ToString());
         transform.FindChild("sale/label_original").GetComponent<UILabel>().text = UtilString.CommaFormat(m_tableData.saleCoin.ToString());
         transform.FindChild("sale/label_sale").GetComponent<UILabel>().text = UtilString.CommaFormat(totalCoin.ToString());
-        transform.FindChild("sale/label_sale_bonus").GetComponent<UILabel>().text = (m_tableData.saleBonus * 100) + "%BONUS";
+        transform.FindChild("sale/label_sale_bonus").GetComponent<UILabel>().text = (m_tableData.saleBonus * 100).ToString("0") + "%BONUS";
         transform.FindChild("label_vip_bonus").GetComponent<UILabel>().text = "x " + UserData.instance.mVipLevel;
         transform.FindChild("label_coin_result").GetComponent<UILabel>().text = UtilString.CommaFormat(totalSaleCoin.ToString());
 		transform.FindChild("label_vip_point").GetComponent<UILabel>().text = m_tableData.vipPoint + "P";

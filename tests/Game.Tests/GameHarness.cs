@@ -61,13 +61,19 @@ public sealed class GameHarness : IDisposable
 		return (RootMain)RootData.instance.m_RootView;
 	}
 
-	/// <summary>From Splash to Main on the game room, the package offer that opens there closed.</summary>
-	public RootMain OpenGameRoomOfferClosed()
+	/// <summary>From Splash to Main on the game room with the package offer that opens there.</summary>
+	public void OpenGameRoomOnTheOffer()
 	{
 		Load("Splash");
 		FrameBase offer = null;
 		Xunit.Assert.True(RunUntil(() => (offer = Find<FrameModalProductPackage>("RootMain/FrameModalProductPackage(Clone)")) != null
 			&& offer.IsActive()), "Main did not open");
+	}
+
+	/// <summary>From Splash to Main on the game room, the package offer that opens there closed.</summary>
+	public RootMain OpenGameRoomOfferClosed()
+	{
+		OpenGameRoomOnTheOffer();
 		Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickClose");
 		Player.Run(1f);
 		return (RootMain)RootData.instance.m_RootView;

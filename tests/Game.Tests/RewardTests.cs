@@ -203,6 +203,8 @@ public class RewardTests
 			const string Product = "RootMain/FrameModalShop(Clone)/scrollView/grid/ShopListItem(Clone)";
 			ShopTableData first = MgrTable.GetList<ShopTableData>()[0];
 			Assert.Equal("$" + first.price, GameHarness.Label(Product + "/pricePay/label"));
+			Transform row = Player.FindPath(Product).transform.parent.GetChild(3); // a sale bonus of 0.3
+			Assert.Equal("30%BONUS", row.Find("sale/label_sale_bonus").GetComponent<UILabel>().text);
 
 			Player.Send(Product, "OnClickBuy");
 			Assert.True(game.RunUntil(() => AlertShows(StringTable.ALERT_SHOP_PURCHASE_FAIL), 10f), "no purchase-failed alert");
@@ -238,11 +240,12 @@ public class RewardTests
 	}
 
 	[Fact]
-	public void BreakingThePiggyBankWhenTheStorePaysCreditsTheSavedGold()
+	public void BreakingThePiggyBankWhenTheStorePaysCreditsTheSavedGoldAndShowsTheVipLevelUp()
 	{
 		using (GameHarness game = new GameHarness())
 		{
 			Main(game);
+			game.Server.Accounts[0].VipExp = 100; // VIP level 2's exp: the purchase raises the level
 			long gold = UserData.instance.mMoney - Bet(game, 0, 1);
 			long saved = UserData.instance.getPigMoney();
 			Assert.True(saved > 0, "the stakes saved nothing");
@@ -259,11 +262,44 @@ public class RewardTests
 				Credited(game, gold + saved);
 				Assert.Equal(0, UserData.instance.getPigMoney());
 				Assert.False(GameHarness.Find<FrameModalPIG>(Pig).IsActive());
+				Player.Send(Alert, "OnConfirm");
+				Player.Run(1f);
+				const string VipLevelUp = "RootMain/FrameModalVipLevelUp(Clone)";
+				Assert.True(GameHarness.Find<FrameModalVipLevelUp>(VipLevelUp).IsActive());
+				Assert.Equal("VIP 2", GameHarness.Label(VipLevelUp + "/label_level"));
 			}
 			finally
 			{
 				Services.AppStore.SetPaying(false);
 			}
+		}
+	}
+
+	[Fact]
+	public void APaidPackagePurchaseCreditsItAndLetsALaterPopupShow()
+	{
+		using (GameHarness game = new GameHarness())
+		{
+			game.OpenGameRoomOnTheOffer();
+			long gold = UserData.instance.mMoney;
+			Services.AppStore.SetPaying(true);
+			game.Server.AcceptReceipts = true;
+			try
+			{
+				Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickBuy");
+				Assert.True(game.RunUntil(() => AlertShows(StringTable.ALERT_SHOP_PURCHASE_SUCCESS), 10f), "no purchase alert");
+				Credited(game, gold + long.Parse(RootData.instance.m_productPackageData.saleCoin));
+			}
+			finally
+			{
+				Services.AppStore.SetPaying(false);
+			}
+			Player.Send(Alert, "OnConfirm");
+
+			// A class beyond the gold, chosen in the lobby, brings the need-money prompt.
+			NavigationTests.ToLobby(game, (RootMain)RootData.instance.m_RootView);
+			Player.Send("RootMain/FrameMainLobbyRoom(Clone)", "OnClickClassRoom", "RootMain/FrameMainLobbyRoom(Clone)/contents_class/class_3");
+			Assert.True(game.RunUntil(() => AlertShows(StringTable.ALERT_NOTENOUGH_MONEY_DECIDE), 5f), "no need-money prompt");
 		}
 	}
 
