@@ -1240,9 +1240,10 @@ public class RootTutorial : RootView
 
     public void OnClcickStep_7_6()
     {
-        // Switches the trio view to horse group 4 before the trio bet at step 7_10, whose path
-        // uses Trioitems_4.
+        // Switches the trio view to horse group 4, refreshing its rates as its button does, before
+        // the trio bet at step 7_10, whose path uses Trioitems_4.
         GameObject.Find("RootTutorial/FrameSubDerby/TrioView").SendMessage("setChangeHorseNumber", 4);
+        GameObject.Find("RootTutorial/FrameSubDerby/TrioView").SendMessage("RefreshBetRate", 0.1);
         StartCoroutine("nextStep");
     }
 

@@ -24,7 +24,17 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void FirstStartWalksThroughTheTutorialIntoEntryAndMain()
+	public void FirstStartWalksThroughTheTutorialIntoEntryAndMainWithoutAnException()
+	{
+		TextWriter stdout = System.Console.Out;
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
+		try { WalkThroughTheTutorial(); }
+		finally { System.Console.SetOut(stdout); stdout.Write(log); }
+		Assert.DoesNotContain("Exception:", log.ToString());
+	}
+
+	static void WalkThroughTheTutorial()
 	{
 		using (GameHarness game = new GameHarness(tutorialDone: false))
 		{
