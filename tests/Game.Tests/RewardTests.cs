@@ -245,7 +245,7 @@ public class RewardTests
 		using (GameHarness game = new GameHarness())
 		{
 			Main(game);
-			game.Server.Accounts[0].VipExp = 100; // VIP level 2's exp: the purchase raises the level
+			game.Account.VipExp = 100; // VIP level 2's exp: the purchase raises the level
 			long gold = UserData.instance.mMoney - Bet(game, 0, 1);
 			long saved = UserData.instance.getPigMoney();
 			Assert.True(saved > 0, "the stakes saved nothing");
