@@ -15,10 +15,8 @@ public class BingoRouletteTests
 	/// <summary>From Splash to the game room, logged in (as the device's stored guest) to this account record.</summary>
 	static GameServer.Account ToGameRoom(GameHarness game, GameServer.Account account)
 	{
-		account.GuestId = "G10000001";
 		account.Day = game.Server.Now.Date;
-		game.Server.Accounts.Add(account);
-		EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, account.GuestId);
+		game.Store(account);
 		game.OpenGameRoom();
 		return account;
 	}

@@ -17,8 +17,7 @@ public class CardGameTests
 	/// </summary>
 	static void Enter(GameHarness game, string tab, long gold = 100000, int roomClass = 0)
 	{
-		game.Server.Accounts.Add(new GameServer.Account { GuestId = "G10000001", Gold = gold, RoomClass = roomClass, Exp = 30000 });
-		EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, "G10000001");
+		game.Store(new GameServer.Account { Gold = gold, RoomClass = roomClass, Exp = 30000 });
 		game.OpenGameRoom();
 		game.RunUntil(() => false, 1f);
 		Player.Send("RootMain", "OnClickGame", "RootMain/CommonView/button_games/" + tab);

@@ -105,9 +105,7 @@ public class DerbyTests
 		using (GameHarness game = new GameHarness())
 		{
 			// A Platinum account, whose fifth stake is ALL IN, with no refill left today.
-			game.Server.Accounts.Add(new GameServer.Account { GuestId = "G10000001", Gold = 60000000, RoomClass = 3,
-				RefillCount = GameDefine.REFILL_MONEY_COUNT, Day = game.Server.Now.Date });
-			EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, "G10000001");
+			game.Store(new GameServer.Account { Gold = 60000000, RoomClass = 3, RefillCount = GameDefine.REFILL_MONEY_COUNT, Day = game.Server.Now.Date });
 			RaceData race = OpenBetting(game);
 			Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickClose");
 			long gold = UserData.instance.mMoney;

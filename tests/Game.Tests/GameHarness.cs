@@ -47,6 +47,15 @@ public sealed class GameHarness : IDisposable
 		get { return Server.FindAccount(guestId: EncryptedPlayerPrefs.GetString(UserData.LOCAL_GUEST_ID, "")); }
 	}
 
+	/// <summary>A returning player: the account on the server, as guest G10000001, and its guest id kept on the device.</summary>
+	public GameServer.Account Store(GameServer.Account account)
+	{
+		account.GuestId = "G10000001";
+		Server.Accounts.Add(account);
+		EncryptedPlayerPrefs.SetString(UserData.LOCAL_GUEST_ID, account.GuestId);
+		return account;
+	}
+
 	public void Load(string scene)
 	{
 		Player.LoadScene(scene);
