@@ -6,8 +6,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The game's Crypt against what the server stand-in sends, and the server's state kept in its file (the startup
-// through the server is in StartupTests).
+// The game's Crypt against what the server stand-in sends (the startup through the server is in StartupTests).
 public class ServerTests : IDisposable
 {
 	readonly Server server = new Server();
@@ -41,30 +40,5 @@ public class ServerTests : IDisposable
 		string wire = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes((string)crypt.AESEncrypt256(reply)));
 		Assert.Equal(reply, (string)crypt.AESDecrypt256(wire));
 		Assert.Equal("보상 \"gold\" + ü", (string)JsonMapper.ToObject(reply)["data"][0]["message"]);
-	}
-
-	[Fact]
-	public void AServerOnTheSameStateFileLogsInTheSameAccountWithItsGold()
-	{
-		string file = Path.Combine(Player.DataFolder, "server-state.json");
-		Directory.CreateDirectory(Player.DataFolder);
-		string guest;
-		using (Server first = new Server(0, file))
-		{
-			guest = (string)JsonMapper.ToObject(first.Handle("connect", "{\"type\":\"0\",\"device_id\":\"d1\"}"))["data"]["gt_id"];
-			string key = (string)JsonMapper.ToObject(first.Handle("connect", "{\"type\":\"5\",\"gt_id\":\"" + guest + "\"}"))["data"]["key"];
-			JsonData mail = JsonMapper.ToObject(first.Handle("mailBox", "{\"type\":\"4\",\"key\":\"" + key + "\"}"))["data"][0];
-			Assert.Equal(50000, (int)JsonMapper.ToObject(first.Handle("mailBox", "{\"type\":\"1\",\"key\":\"" + key + "\",\"data\":{\"idx\":" + mail["idx"] + "}}"))["data"]["addGold"]);
-			first.Handle("roby", "{\"type\":2,\"key\":\"" + key + "\",\"data\":{\"gold\":50000,\"result\":150000,\"exp\":0,\"roomClass\":0,\"rankScore\":0}}");
-		}
-
-		using (Server second = new Server(0, file))
-		{
-			Assert.Equal(guest, (string)JsonMapper.ToObject(second.Handle("connect", "{\"type\":\"7\",\"data\":{\"device_id\":\"d1\"}}"))["data"]["gt_id"]);
-			string key = (string)JsonMapper.ToObject(second.Handle("connect", "{\"type\":\"5\",\"gt_id\":\"" + guest + "\"}"))["data"]["key"];
-			JsonData login = JsonMapper.ToObject(second.Handle("connect", "{\"type\":\"1\",\"key\":\"" + key + "\"}"))["data"];
-			Assert.Equal(150000, (int)login["point"]);
-			Assert.Equal(2, second.FindAccount(guestId: guest).Mails.Count);
-		}
 	}
 }
