@@ -485,16 +485,17 @@ public class BaccaractTable : MonoBehaviour
 	{
 		transform.FindChild ("GameMessage").gameObject.SetActive (false);
 		
-		if (m_GameMsgCallback != null)
-		{
-			m_GameMsgCallback();
-		}
+		OnGameMsgCallBack callback = m_GameMsgCallback;
 		m_GameMsgCallback = null;
 		transform.FindChild ("GameMessage").GetComponent<TweenScale> ().enabled = false;
 		transform.FindChild ("GameMessage").GetComponent<TweenAlpha> ().enabled = false;
-		// Called after the callback so that a callback starting a new message has its handler
-		// removed again here.
+		// Called before the callback so that a callback starting a new message keeps its handler,
+		// tweens and callback.
 		transform.FindChild ("GameMessage").GetComponent<TweenAlpha> ().RemoveOnFinished (new EventDelegate (OnGameMsgTweenAlphaFinished));
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 
 
