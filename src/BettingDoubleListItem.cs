@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BettingDoubleListItem : MonoBehaviour
 {
@@ -105,7 +106,7 @@ public class BettingDoubleListItem : MonoBehaviour
         float step = m_bettingRateData.rateArray.Length * 0.1f;
         // The small 0.0001 offset makes sure ToString keeps a decimal point for whole values, so
         // temp[1] exists below.
-        string tempStr = ((step * passRate * 10) + 0.0001f).ToString();
+        string tempStr = ((step * passRate * 10) + 0.0001f).ToString(CultureInfo.InvariantCulture);
         string [] temp = tempStr.Split(".".ToCharArray());
 
         int num = int.Parse(temp[0]);
@@ -116,13 +117,12 @@ public class BettingDoubleListItem : MonoBehaviour
 
         int num2 = m_bettingRateData.rateArray.Length - 1 <= num ? (num) : (num + 1);
 
-        float rate = float.Parse(m_bettingRateData.rateArray[num]);
-        float rate2 = float.Parse(m_bettingRateData.rateArray[num2]);
+        float rate = float.Parse(m_bettingRateData.rateArray[num], CultureInfo.InvariantCulture);
+        float rate2 = float.Parse(m_bettingRateData.rateArray[num2], CultureInfo.InvariantCulture);
 
-        // The digits after the point are parsed as a number, not as a fraction: "5001" gives 5001,
-        // which Lerp clamps to 1, so the result is always rate2 unless the fraction digits are all
-        // zero.
-        float point =  float.Parse(temp[1]);
+        // The digits after the point are parsed as a fraction: "5001" gives 0.5001, which sets how
+        // far the result lies between rate and rate2.
+        float point =  float.Parse("0." + temp[1], CultureInfo.InvariantCulture);
 
         float currentBetRate = Mathf.Lerp(rate, rate2, point);
         // The live rate is the base rate from SetData times the value taken from the table.
@@ -158,7 +158,7 @@ public class BettingDoubleListItem : MonoBehaviour
         }
 
         // When flickering is already on and stays on, the running blink is left alone; otherwise
-        // the label is shown again and the next toggle is one second away.
+        // the label and sprite are shown again and the next toggle is one second away.
         if (isFlicker && flicker)
         {
         }
@@ -166,6 +166,7 @@ public class BettingDoubleListItem : MonoBehaviour
         {
             isShowBetRate = true;
             LabelBetRate.gameObject.SetActive(true);
+            SpriteBetRate.gameObject.SetActive(true);
             nextFlickTime = Time.time + 1.0f;
         }
 
