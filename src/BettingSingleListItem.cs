@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -157,7 +158,7 @@ public class BettingSingleListItem : MonoBehaviour
 		float ratePerSecond = m_bettingRateData.rateArray.Length * 0.1f; // 배열개수 / 타입소요시간
 		// The 0.0001 offset makes the string always contain a decimal point, so the split below
 		// always yields a fractional part.
-		string tempStrSeed = (ratePerSecond * passRate * 10f + 0.0001f).ToString(); // 타입 배속선언, 결과 값이 100% 일때 배열길이가 배수로 나오지 않으면 나머지 값만큼 마지막 값으로 채워주기
+		string tempStrSeed = (ratePerSecond * passRate * 10f + 0.0001f).ToString(CultureInfo.InvariantCulture); // 타입 배속선언, 결과 값이 100% 일때 배열길이가 배수로 나오지 않으면 나머지 값만큼 마지막 값으로 채워주기
 		string[] NumArray = tempStrSeed.Split(".".ToCharArray());
 		int intStartValue = int.Parse(NumArray[0]);
 		// Clamped to the last entry so passRate at or past 1 holds the final rate instead of
@@ -165,11 +166,11 @@ public class BettingSingleListItem : MonoBehaviour
 		intStartValue = (m_bettingRateData.rateArray.Length - 1 <= intStartValue ? m_bettingRateData.rateArray.Length - 1 : intStartValue);
 		int intEndValue = (m_bettingRateData.rateArray.Length - 1 <= intStartValue ? intStartValue : intStartValue + 1);
 
-		float startRate = float.Parse(m_bettingRateData.rateArray[intStartValue]);
-		float endRate = float.Parse(m_bettingRateData.rateArray[intEndValue]);
-		// The fraction is parsed as an integer of its digits (3.5001 gives 5001), not 0.5001, and
-		// Lerp clamps it to 1, so any nonzero fraction resolves to endRate.
-		float percentRate = float.Parse(NumArray[1]);
+		float startRate = float.Parse(m_bettingRateData.rateArray[intStartValue], CultureInfo.InvariantCulture);
+		float endRate = float.Parse(m_bettingRateData.rateArray[intEndValue], CultureInfo.InvariantCulture);
+		// The fraction digits are parsed as a fraction (3.5001 gives 0.5001), which sets how far
+		// the result lies between startRate and endRate.
+		float percentRate = float.Parse("0." + NumArray[1], CultureInfo.InvariantCulture);
 		float currentRate = Mathf.Lerp(startRate, endRate, percentRate);
 		m_currentBetRate = m_betRate * currentRate;
 		LabelBetRate.text = "x" + m_currentBetRate.ToString("#.##");
