@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -94,17 +95,16 @@ public class BettingTrioListItem : MonoBehaviour
 		}
 
 		float ratePerSecond = m_bettingRateData.rateArray.Length * 0.1f; // 배열개수 / 타입소요시간
-		string tempStrSeed = (ratePerSecond * passRate * 10f + 0.0001f).ToString(); // 타입 배속선언, 결과 값이 100% 일때 배열길이가 배수로 나오지 않으면 나머지 값만큼 마지막 값으로 채워주기
+		string tempStrSeed = (ratePerSecond * passRate * 10f + 0.0001f).ToString(CultureInfo.InvariantCulture); // 타입 배속선언, 결과 값이 100% 일때 배열길이가 배수로 나오지 않으면 나머지 값만큼 마지막 값으로 채워주기
 		string[] NumArray = tempStrSeed.Split(".".ToCharArray());
 		int intStartValue = int.Parse(NumArray[0]);
 		intStartValue = (m_bettingRateData.rateArray.Length - 1 <= intStartValue ? m_bettingRateData.rateArray.Length - 1 : intStartValue);
 		int intEndValue = (m_bettingRateData.rateArray.Length - 1 <= intStartValue ? intStartValue : intStartValue + 1);
 
-		float startRate = float.Parse(m_bettingRateData.rateArray[intStartValue]);
-		float endRate = float.Parse(m_bettingRateData.rateArray[intEndValue]);
-		// As in the single row, the fractional digits are parsed as an integer, so Lerp is pinned
-		// to endRate unless the fraction is zero.
-		float percentRate = float.Parse(NumArray[1]);
+		float startRate = float.Parse(m_bettingRateData.rateArray[intStartValue], CultureInfo.InvariantCulture);
+		float endRate = float.Parse(m_bettingRateData.rateArray[intEndValue], CultureInfo.InvariantCulture);
+		// As in the single row, the fraction digits are parsed as a fraction.
+		float percentRate = float.Parse("0." + NumArray[1], CultureInfo.InvariantCulture);
 		float currentRate = Mathf.Lerp(startRate, endRate, percentRate);
 
 		#region " 배팅율 고정 "
