@@ -52,7 +52,11 @@ public class BingoFSMAddBall : BingoFSMBase {
         {
             //작업완료후 1초후에 이동
             
-            Owner.StartCoroutine(FinishDelay(1.0f));
+            if (m_iCurAddBall == GameDefine.ADD_BINGO_BALL)
+            {
+                m_iCurAddBall++;
+                Owner.StartCoroutine(FinishDelay(1.0f));
+            }
         }
     }
 }
