@@ -4,6 +4,7 @@ public class BingoFSMShowBall : BingoFSMBase {
 
 	private float m_fShowBallTime;
 	private int iTESTCOUNT;
+	private bool m_bFinishStarted;
 
 	public BingoFSMShowBall(){}
 
@@ -24,6 +25,7 @@ public class BingoFSMShowBall : BingoFSMBase {
         Owner.m_ResultPopup.SetActive(false);
 
         this.m_fShowBallTime = Time.time;
+        this.m_bFinishStarted = false;
 
         for (int i = 0; i < GameDefine.MAX_BINGO_TICKET; i++)
         {
@@ -74,7 +76,11 @@ public class BingoFSMShowBall : BingoFSMBase {
         {
             // 하나라도 빙고가되거나 모두 챠용했거나 종료
             // 작업완료후 1초후에 이동
-            Owner.StartCoroutine(FinishDelay(1.0f));
+            if (!m_bFinishStarted)
+            {
+                m_bFinishStarted = true;
+                Owner.StartCoroutine(FinishDelay(1.0f));
+            }
         }
     }
 }
