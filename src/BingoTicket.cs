@@ -182,9 +182,9 @@ public class BingoTicket : MonoBehaviour {
             bBingo = true;
         }
 
-        // This block runs again whenever a later number completes a line, which overwrites the
-        // index and reward and calls the count update again.
-        if (bBingo) {
+        // This block runs only for the first completed line, so the index and reward are kept
+        // and the count update happens once.
+        if (bBingo && !IsBingo()) {
             m_iBingoSuccess = iIndex;
             m_iRewardMoney = m_FrameBingo.GetWinPaidByBallCount(iIndex);
             m_FrameBingo.UpdateMyBingoTicketCount();
