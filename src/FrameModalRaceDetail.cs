@@ -48,9 +48,9 @@ public class FrameModalRaceDetail : FrameBase {
     }
     
     public void Refresh() {
-        // The title reads m_CurrentRaceData before the null check below, so this line needs it
-        // non-null.
-        transform.Find("label_title").GetComponent<UILabel>().text = "RACE " + (RootData.instance.m_CurrentRaceData.idx + 1) + " - " + RootData.instance.m_CurrentRaceData.distance + "m";
+        // The title reads m_CurrentRaceData, so it is only set when that is non-null.
+        if(RootData.instance.m_CurrentRaceData != null)
+            transform.Find("label_title").GetComponent<UILabel>().text = "RACE " + (RootData.instance.m_CurrentRaceData.idx + 1) + " - " + RootData.instance.m_CurrentRaceData.distance + "m";
         
         if(RootData.instance.m_CurrentRaceData != null) {
             for(int i = 0; i < ITEM_COUNT; i++) {
