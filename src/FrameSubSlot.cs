@@ -99,7 +99,7 @@ public class FrameSubSlot : FrameBase {
 	public override void	OnLeave	() {
 		base.OnLeave();
 
-		if(m_state == SlotState.SLOT_WIN) {
+		if(m_state == SlotState.SLOT_WIN || m_state == SlotState.HIGHLOW_WIN) {
 			OnPayOut();
 			SetSlotState(SlotState.SLOT_READY);
 		}
@@ -142,7 +142,7 @@ public class FrameSubSlot : FrameBase {
 			m_autoDoubleBetCount = 0;
 			// Auto mode chains spins: 0.5 s after returning to ready, 2 s after a win.
 			if(isAuto) {
-				StartCoroutine(delayAction(0.5f, () => {OnClickSpin();}));
+				StartCoroutine(delayAction(0.5f, () => {if(isAuto) OnClickSpin();}));
 			}
 			UpdateLabel();
 			break;
@@ -150,7 +150,7 @@ public class FrameSubSlot : FrameBase {
 			break;
 		case SlotState.SLOT_WIN:
 			if(isAuto) {
-				StartCoroutine(delayAction(2.0f, () => {OnClickSpin();}));
+				StartCoroutine(delayAction(2.0f, () => {if(isAuto) OnClickSpin();}));
 			}
 			break;
 		case SlotState.HIGHLOW_READY:
@@ -165,7 +165,7 @@ public class FrameSubSlot : FrameBase {
 		// A draw immediately restarts the high-low round through a recursive call.
 		case SlotState.HIGHLOW_DRAW:
 			SetSlotState(SlotState.HIGHLOW_READY);
-			break;
+			return;
 		case SlotState.HIGHLOW_LOSE:
 			break;
 		}
@@ -242,9 +242,9 @@ public class FrameSubSlot : FrameBase {
 	public void ResultHighLow(int resultType, float rate) 
 	{
 		if(resultType == 0) {
-			// A double win multiplies the pending payout by rate, truncated to int; e.g. 150 at
+			// A double win multiplies the pending payout by rate, truncated to a whole number; e.g. 150 at
 			// rate 2 gives 300.
-			m_winnerPaid = (int)(m_winnerPaid * rate);
+			m_winnerPaid = (long)(m_winnerPaid * rate);
 			LabelWinnerPaid.gameObject.SetActive(true);
 			LabelWinnerPaid.SetValue(LabelWinnerPaid.currentValue, m_winnerPaid, 0.5f);
 			RootData.instance.m_RootView.Notify(NOTIFICATION_TYPE.UpdateMenuInfo, null);

@@ -95,28 +95,44 @@ public class CardGameTests
 		return (int.Parse(face.Substring(face.LastIndexOf('_') + 1)) - 1) / 2;
 	}
 
+	/// <summary>Spins to a win and doubles it up on a higher card; gives the slot win.</summary>
+	static long WinADouble(GameHarness game, FrameSubSlot slot)
+	{
+		SpinToWin(game);
+		long won = GameHarness.Find<SlotMachine>(Slot + "/SlotMachine").m_slotResultData.reward;
+		UnityEngine.Random.InitState(1); // the first draw, the round's outcome, falls in the win band
+		Player.Send(Slot, "OnClickDouble");
+		Assert.Equal(SlotState.HIGHLOW_READY, slot.m_state);
+		game.RunUntil(() => false, 1f);
+		Player.Send(Slot, "OnClickDoubleUp");
+		Assert.True(game.RunUntil(() => slot.m_state == SlotState.HIGHLOW_WIN, 10f));
+		return won;
+	}
+
 	[Fact]
 	public void HighLowWinMultipliesTheSlotWinByTheRate()
 	{
 		using (GameHarness game = new GameHarness())
 		{
 			Enter(game, "2_slot");
-			FrameSubSlot slot = SpinToWin(game);
-			long won = GameHarness.Find<SlotMachine>(Slot + "/SlotMachine").m_slotResultData.reward;
+			FrameSubSlot slot = GameHarness.Find<FrameSubSlot>(Slot);
+			long won = WinADouble(game, slot);
 			long before = UserData.instance.mMoney;
-
-			UnityEngine.Random.InitState(1); // the first draw, the round's outcome, falls in the win band
-			Player.Send(Slot, "OnClickDouble");
-			Assert.Equal(SlotState.HIGHLOW_READY, slot.m_state);
-			game.RunUntil(() => false, 1f);
-			Player.Send(Slot, "OnClickDoubleUp");
-			Assert.True(game.RunUntil(() => slot.m_state == SlotState.HIGHLOW_WIN, 10f));
 			Assert.Equal("WIN", GameHarness.Label(Slot + "/HighLowMachine/label_message"));
 			Assert.True(Number(Slot + "/HighLowMachine/card_0") > Number(Slot + "/HighLowMachine/card_1"), "the card drawn is not higher");
 
 			Player.Send(Slot, "OnClickDoublePayout");
 			Assert.Equal(before + won * 2, UserData.instance.mMoney);
 			Assert.Equal(SlotState.SLOT_READY, slot.m_state);
+
+			// A double win is paid out too when the player goes home to the lobby, which asks first.
+			won = WinADouble(game, slot);
+			before = UserData.instance.mMoney;
+			Player.Send("RootMain", "OnClickHome");
+			Player.Run(0.5f);
+			Player.Send("RootMain/FrameModalAlert(Clone)", "OnConfirm");
+			Assert.True(game.RunUntil(() => RootData.instance.isLobbyRoom, 30f), "the lobby did not open");
+			Assert.Equal(before + won * 2, UserData.instance.mMoney);
 		}
 	}
 
