@@ -107,8 +107,9 @@ public class FrameSubVideopoker : FrameBase
 			nextFlickTime = Time.time + (active ? 0.7f : 0.5f);
 		}
 		
-		// Keyboard test hooks that print the card table and the pay result and force states. They
-		// read machine, so they throw if a key is pressed before OnEnter has created it.
+		// Keyboard test hooks that print the card table and the pay result and force states; the
+		// fixed hand needs GameDebug.CHEET_KEY. They read machine, so they throw if a key is
+		// pressed before OnEnter has created it.
 		if (Input.GetKeyDown(KeyCode.Space)) {
 			Debug.Log(machine.getInfoCardStateTable());
 			Debug.Log(machine.checkPay().name);
@@ -116,7 +117,7 @@ public class FrameSubVideopoker : FrameBase
 		if (Input.GetKeyDown(KeyCode.S)) {
 			machine.setState(VideopokerState.POKER_READY);
 		}
-		if (Input.GetKeyDown(KeyCode.Keypad0)) {
+		if (GameDebug.CHEET_KEY && Input.GetKeyDown(KeyCode.Keypad0)) {
 			if (machine.state == VideopokerState.POKER_READY) {
 				machine.setState(VideopokerState.POKER_DEAL);
 			}else if (machine.state == VideopokerState.POKER_DEAL) {

@@ -153,16 +153,30 @@ public class CardGameTests
 			Assert.Equal(before - 2 * bet, UserData.instance.mMoney);
 			Assert.Equal("Click cards to hold and then click DRAW.", GameHarness.Label(Poker + "/label_descript"));
 
-			// The game's own fixed hand (A, 10, J, Q, K of mixed suits), held whole and drawn.
+			// Keypad0, the game's fixed-hand test hook, forces no hand while cheat keys are off.
 			Player.Key(KeyCode.Keypad0);
-			Assert.True(game.RunUntil(() => GameHarness.Label(Poker + "/label_descript") == "Straight win!!!", 10f));
-			long paid = (long)MgrTable.GetValue<VideopokerPayTableData>("name", "Straight").pay * 2 * bet;
-			game.RunUntil(() => false, 1f);
+			game.RunUntil(() => false, 3f);
+			Assert.Equal("Click cards to hold and then click DRAW.", GameHarness.Label(Poker + "/label_descript"));
+
+			// Draw, and deal again until a hand wins; the win names its rank.
+			int hands = 1;
+			Player.Send(Poker, "OnClickDraw");
+			game.RunUntil(() => false, 3f);
+			for (; hands < 80 && GameHarness.Label(Poker + "/label_winpaid") == "0"; hands++)
+			{
+				Player.Send(Poker, "OnClickDeal");
+				game.RunUntil(() => false, 2.5f);
+				Player.Send(Poker, "OnClickDraw");
+				game.RunUntil(() => false, 3f);
+			}
+			string descript = GameHarness.Label(Poker + "/label_descript");
+			Assert.EndsWith(" win!!!", descript);
+			long paid = (long)MgrTable.GetValue<VideopokerPayTableData>("name", descript.Replace(" win!!!", "")).pay * 2 * bet;
 			Assert.Equal(UtilString.CommaFormat(paid.ToString()), GameHarness.Label(Poker + "/label_winpaid"));
 
 			Player.Send(Poker, "OnClickPayout");
 			game.RunUntil(() => false, 0.5f);
-			Assert.Equal(before - 2 * bet + paid, UserData.instance.mMoney);
+			Assert.Equal(before - hands * 2 * bet + paid, UserData.instance.mMoney);
 			Assert.Equal("0", GameHarness.Label(Poker + "/label_winpaid"));
 		}
 	}
