@@ -482,6 +482,11 @@ public struct LogData
 
 		this.horse_trio									= 0;
 		this.horse_trio_win								= 0;
+		this.horse_bet_index_0							= 0;
+		this.horse_bet_index_1							= 0;
+		this.horse_bet_index_2							= 0;
+		this.horse_bet_index_3							= 0;
+		this.horse_bet_index_4							= 0;
 
 		this.video_poker_win							= 0;
 		this.video_poker_fail							= 0;
