@@ -122,6 +122,8 @@ public class MgrSound : BaseSingleton<MgrSound>
     {
         AudioClip clip      = Resources.Load("Sound/" + clipName) as AudioClip;
         m_clips[clipName]  = clip;
+        if (clip != null)
+            m_volumes[clip.name] = volume;
         m_volumes[clipName] = volume;
     }
 
@@ -339,6 +341,9 @@ public class MgrSound : BaseSingleton<MgrSound>
         {
             foreach (AudioSource source in layer.Value)
             {
+                if (source.clip == null || !m_volumes.ContainsKey(source.clip.name))
+                    continue;
+
                 // The tag is taken from "#" to the end of the name, for example "#Slot", which is
                 // the key SetVolumeGameTag uses.
                 if (source.name.Contains("#"))
