@@ -113,7 +113,7 @@ public class MgrTable : MonoBehaviour
                     if (fieldType == "String")
                         field.SetValue(myClass, row[i]);
                     else if (fieldType == "Single")
-                        field.SetValue(myClass, float.Parse(row[i]));
+                        field.SetValue(myClass, float.Parse(row[i], System.Globalization.CultureInfo.InvariantCulture));
                     else if (fieldType == "Int32")
                         field.SetValue(myClass, Int32.Parse(row[i]));
                     else if (fieldType == "Int64")
@@ -185,9 +185,7 @@ public class MgrTable : MonoBehaviour
 
     public static void RemoveRow<T>(T rowData)
     {
-        // Uses the short Name while SetTableList stores the full name, so the two keys match only
-        // for types outside any namespace.
-        string type = typeof(T).Name;
+        string type = typeof(T).ToString();
 
         if (m_listTable.ContainsKey(type))
         {
@@ -197,7 +195,7 @@ public class MgrTable : MonoBehaviour
 
     public static void AddRow<T>(T rowData)
     {
-        string type = typeof(T).Name;
+        string type = typeof(T).ToString();
 
         if (!m_listTable.ContainsKey(type))
         {
@@ -213,7 +211,7 @@ public class MgrTable : MonoBehaviour
 
     public static List<T> GetList<T>()
     {
-        string keyName = typeof(T).Name;
+        string keyName = typeof(T).ToString();
         if (m_listTable.ContainsKey(keyName))
             return m_listTable[keyName] as List<T>;
         // An unknown table yields a new empty list, so changes to it are not stored.
