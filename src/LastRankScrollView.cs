@@ -86,7 +86,7 @@ public class LastRankScrollView : RecycleScrollView
             Texture texture = RootData.instance.GetCacheTexture(data.fb_id);
             if (texture == null)
             {
-                item.SendMessage("SetTexture", new Texture());
+                item.SendMessage("SetTexture", Texture2D.whiteTexture);
             }
             else
             {

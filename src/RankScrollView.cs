@@ -76,14 +76,14 @@ public class RankScrollView : RecycleScrollView
             }
         }
 
-        // Shows a cached picture or a blank Texture; never requests one.
+        // Shows a cached picture or the plain white texture; never requests one.
         if (item.m_data is RankData)
         {
             RankData data = (RankData)item.m_data;
             Texture texture = RootData.instance.GetCacheTexture(data.fb_id);
             if (texture == null)
             {
-                item.SendMessage("SetTexture", new Texture());
+                item.SendMessage("SetTexture", Texture2D.whiteTexture);
             }
             else
             {

@@ -55,6 +55,7 @@ namespace UnityEngine
 
     public class Texture : Object
     {
+        protected Texture() { }
         public int width { get; internal set; }
         public int height { get; internal set; }
     }
@@ -62,6 +63,8 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         byte[] data = new byte[0];
+        static Texture2D s_White;
+        public static Texture2D whiteTexture => s_White ?? (s_White = new Texture2D(4, 4));
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height) { }
         // Keeps the image bytes; a PNG's size is read from its header.
