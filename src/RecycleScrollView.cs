@@ -272,7 +272,7 @@ public class RecycleScrollView : MonoBehaviour
 		}
 		else
 		{
-			m_viewSize = (int)(m_scrollView.panel.baseClipRegion.w / m_cellHeight) + m_extraBuffer;
+			m_viewSize = (int)(m_scrollView.panel.baseClipRegion.z / m_cellHeight) + m_extraBuffer;
 		}
 
 		// Every pooled row starts inactive, and m_inActiveList gets a matching null slot to be
