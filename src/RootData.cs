@@ -421,6 +421,7 @@ public class RootData : MonoBehaviour
 			
 			if (data.Keys.Contains("rank") && data["rank"].Count > 0)
 			{
+				m_listFriendRankData = new List<FriendRankData>();
 				for (int i = 0; i < data["rank"].Count; i++)
 				{
 					FriendRankData rankData = new FriendRankData();
@@ -1411,7 +1412,7 @@ public class RootData : MonoBehaviour
         for (int i = 0; i < weeklyLength; i++)
         {
             JsonData rankData = data[i];
-            int dataLength = data.Count;
+            int dataLength = rankRewardTableDatas.Count;
             for (int j = 0; j < dataLength; j++)
             {
                 var rankLevelTableData = rankRewardTableDatas[j];
@@ -1430,16 +1431,16 @@ public class RootData : MonoBehaviour
         for (int i = 0; i < vipDataLength; i++)
         {
             JsonData vipData = data[i];
-            int dataLength = data.Count;
+            int dataLength = vipLevelTableDatas.Count;
             for (int j = 0; j < dataLength; j++)
             {
                 var vipLevelData = vipLevelTableDatas[j];
                 if (vipLevelData.level == int.Parse(((string)vipData["level"])))
                 {
-                    vipLevelData.type1 = float.Parse((string)vipData["type1"]);
-                    vipLevelData.type2 = float.Parse((string)vipData["type2"]);
-                    vipLevelData.type3 = float.Parse((string)vipData["type3"]);
-                    vipLevelData.type4 = float.Parse((string)vipData["type4"]);
+                    vipLevelData.type1 = float.Parse((string)vipData["type1"], System.Globalization.CultureInfo.InvariantCulture);
+                    vipLevelData.type2 = float.Parse((string)vipData["type2"], System.Globalization.CultureInfo.InvariantCulture);
+                    vipLevelData.type3 = float.Parse((string)vipData["type3"], System.Globalization.CultureInfo.InvariantCulture);
+                    vipLevelData.type4 = float.Parse((string)vipData["type4"], System.Globalization.CultureInfo.InvariantCulture);
                     vipLevelData.type5 = int.Parse((string)vipData["type5"]);
                     vipLevelData.requireExp = int.Parse((string)vipData["exp"]);
                     vipLevelData.sumExp = int.Parse((string)vipData["sumExp"]);
@@ -1472,11 +1473,11 @@ public class RootData : MonoBehaviour
 				{
 					shopTableData.active = int.Parse((string)vipData["active"]);
 					shopTableData.focusType = int.Parse((string)vipData["focusType"]);
-                    shopTableData.saleBonus = float.Parse((string)vipData["saleBonus"]);
+                    shopTableData.saleBonus = float.Parse((string)vipData["saleBonus"], System.Globalization.CultureInfo.InvariantCulture);
 					shopTableData.saleCoin = int.Parse((string)vipData["saleCoin"]);
 
 					shopTableData.vipPoint = int.Parse((string)vipData["vipPoint"]);
-					shopTableData.price = float.Parse((string)vipData["price"]);
+					shopTableData.price = float.Parse((string)vipData["price"], System.Globalization.CultureInfo.InvariantCulture);
 					shopTableData.googlePlayProduct = ((string)vipData["googlePlayProduct"]);
 					shopTableData.iphoneProduct = ((string)vipData["iphoneProduct"]);
 				}
