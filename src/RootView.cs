@@ -910,6 +910,7 @@ public class RootView : RootBase
 		}
 		else
 		{
+			ShowLoading(false);
 			nextProcess();
 		}
 	}
