@@ -76,12 +76,12 @@ public class ServerProcess : MonoBehaviour {
                 Debug.Log("#Crypt Response: " + www.url + "\n" + www.text);
             
             crypt = new Crypt (SECURE_KEY);
-            data = crypt.AESDecrypt256 (www.text);
+            string responseData = crypt.AESDecrypt256 (www.text);
             
             if(GameDebug.LOG)
-                Debug.Log("#ServerProcess Response: " + www.url + "\n" + data);
+                Debug.Log("#ServerProcess Response: " + www.url + "\n" + responseData);
             
-            JsonData jsonData = JsonMapper.ToObject(data);
+            JsonData jsonData = JsonMapper.ToObject(responseData);
 
             double time = (int)jsonData["serverTime"];
             if(RootData.instance.m_currentScene != SceneType.TUTORIAL_GAME && RootData.instance.m_currentScene != SceneType.TUTORIAL_LOBBY)
