@@ -167,9 +167,13 @@ public class SlotMachine : MonoBehaviour
         List<List<int>> dataList = m_slotData.getReelTableDataList();
 
         string probTable = string.Empty;
-        // This sizes the array from reel 0. If a later reel's table is longer, the index runs out
-        // of range.
-        string[] lineString = new string[dataList[0].Count]; // reelTable의 개수로 배열 생성 
+        // This sizes the array from the longest reel table, so every reel's entries fit.
+        int maxCount = 0;
+        for (int i = 0; i < TOTAL_LINE; i++)
+        {
+            maxCount = Mathf.Max(maxCount, dataList[i].Count);
+        }
+        string[] lineString = new string[maxCount]; // reelTable의 개수로 배열 생성 
 
         // reelTable안의 심볼 개수 만큼 ProbTable 제작 ( 코드로 ProbTable 해석 )
         for (int i = 0; i < TOTAL_LINE; i++)
