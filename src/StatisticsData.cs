@@ -111,9 +111,12 @@ public class StatisticsData : BaseSingleton<StatisticsData> {
 
     public void SyncStatisticsData(System.Action complete)
     {
-        // Stored totals come from "test_"-prefixed prefs keys; only the gold fields are summed
-        // with local ones, so the merged counts are the stored counts alone.
+        // Stored totals come from "test_"-prefixed prefs keys; both the gold fields and the counts
+        // are summed with local ones.
         DerbyStatsData serverDerbyStatsData = JsonMapper.ToObject<DerbyStatsData>(GetDummyPrefsData(PREFS_STATS_DERBY));
+        if ( serverDerbyStatsData == null ) {
+            serverDerbyStatsData = new DerbyStatsData();
+        }
 
         // Each sum is stored plus local, e.g. stored "500" and local "120" give "620"; a
         // non-numeric or empty field makes long.Parse throw.
@@ -121,6 +124,10 @@ public class StatisticsData : BaseSingleton<StatisticsData> {
         serverDerbyStatsData.bet_double_gold = (long.Parse(serverDerbyStatsData.bet_double_gold) + long.Parse(m_derby_data.bet_double_gold)).ToString();
         serverDerbyStatsData.win_single_gold = (long.Parse(serverDerbyStatsData.win_single_gold) + long.Parse(m_derby_data.win_single_gold)).ToString();
         serverDerbyStatsData.win_double_gold = (long.Parse(serverDerbyStatsData.win_double_gold) + long.Parse(m_derby_data.win_double_gold)).ToString();
+        serverDerbyStatsData.bet_single_count += m_derby_data.bet_single_count;
+        serverDerbyStatsData.bet_double_count += m_derby_data.bet_double_count;
+        serverDerbyStatsData.win_single_count += m_derby_data.win_single_count;
+        serverDerbyStatsData.win_double_count += m_derby_data.win_double_count;
 
         List<int> missionLevel = JsonMapper.ToObject<List<int>>(GetDummyPrefsData("prefs_stats_mission_level"));
         List<int> dailyMissionLevel = JsonMapper.ToObject<List<int>>(GetDummyPrefsData("prefs_stats_dailymission_level"));
