@@ -14,7 +14,7 @@ public class UIParticle : MonoBehaviour
 		int sortOrder = GetComponentInParent<UIPanel>().startingRenderQueue;		
 		string k = GetComponentInParent<UIPanel>().gameObject.name;
 		
-		// The shared material changes for every renderer that uses it, not just this one.
-		m_renderer.sharedMaterial.renderQueue = sortOrder;
+		// Use this renderer's own material instance so other renderers keep their queue.
+		m_renderer.material.renderQueue = sortOrder;
 	}
 }
