@@ -500,7 +500,7 @@ public class PacketIncDec
 	{
 		byte[] src = Encoding.ASCII.GetBytes(v);
 		
-		Buffer.BlockCopy(src, 0, p, i, src.Length);
+		Buffer.BlockCopy(src, 0, p, i, Math.Min(src.Length, DstLength));
 		
 		i += DstLength;
 	}
