@@ -32,7 +32,7 @@ public class StatisticsData : BaseSingleton<StatisticsData> {
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Delete))
+        if (GameDebug.CHEET_KEY && Input.GetKeyDown(KeyCode.Delete))
         {
             PlayerPrefs.DeleteKey(PREFS_STATS_DERBY);
 

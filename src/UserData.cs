@@ -119,7 +119,7 @@ public class UserData : MonoBehaviour {
 	}
 	void Update () {
 		
-		if (Input.GetKeyDown (KeyCode.Delete)){
+		if (GameDebug.CHEET_KEY && Input.GetKeyDown (KeyCode.Delete)){
 			RemoveAllLocalData ();  //Delete 키 누르면 로컬 데이터 모두 삭제
 			RootData.instance.deleteFileStream("tutorial"); //튜토리얼도 초기화
 		}
@@ -290,7 +290,7 @@ public class UserData : MonoBehaviour {
 	public void addPigMoney(long useGold)
 	{
 		long chargeMoney = (long) (instance.MyVipLevelTableData.type2 * useGold);
-		instance.mPigMoney += chargeMoney;
+		instance.mPigMoney = instance.getPigMoney () + chargeMoney;
 		EncryptedPlayerPrefs.SetString (LOCAL_PIG_MONEY, instance.mPigMoney + "");
 	}
 	

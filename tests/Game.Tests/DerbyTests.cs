@@ -106,13 +106,16 @@ public class DerbyTests
 		{
 			// A Platinum account, whose fifth stake is ALL IN, with no refill left today.
 			game.Store(new GameServer.Account { Gold = 60000000, RoomClass = 3, RefillCount = GameDefine.REFILL_MONEY_COUNT, Day = game.Server.Now.Date });
+			// The piggy bank already holds what an earlier session saved on this device.
+			const long saved = 5000;
+			EncryptedPlayerPrefs.SetString(UserData.LOCAL_PIG_MONEY, saved.ToString());
 			RaceData race = OpenBetting(game);
 			Player.Send("RootMain/FrameModalProductPackage(Clone)", "OnClickClose");
 			long gold = UserData.instance.mMoney;
 			Player.Send(Derby + "/SingleView/BetSingleListItem_0", "OnClickBetting");
 			Player.Send(Modal, "OnClickBetting", Modal + "/content/4_BtnBetting");
 			Assert.Equal(0, UserData.instance.mMoney);
-			Assert.Equal((long)(UserData.instance.MyVipLevelTableData.type2 * gold), UserData.instance.getPigMoney());
+			Assert.Equal(saved + (long)(UserData.instance.MyVipLevelTableData.type2 * gold), UserData.instance.getPigMoney());
 
 			// With no gold left the next bet brings the need-money prompt and closes the modal, the row unmarked.
 			string row = Derby + "/SingleView/BetSingleListItem_1";
