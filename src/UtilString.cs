@@ -20,10 +20,10 @@ public static class UtilString {
             if (sb[im].ToString() == ".")
                 break;
         }
-        // iMinus rises with each comma inserted, which keeps the scan from reaching the leading
-        // character. For example, "-1234" gives "-1,234".
+        // No comma goes before the leading digit or right after a minus sign. For example,
+        // "-1234" gives "-1,234".
         for (int i = im - 1; i >= iMinus; i--) {
-            if ((++iUnitCnt % 3) == 0) {
+            if ((++iUnitCnt % 3) == 0 && i > (str[0] == '-' ? 1 : 0)) {
                 sb.Insert(i, ',');
                 iMinus++;
             }
