@@ -32,7 +32,8 @@ public class UtilXML {
 	
 	//Object를 Xml File로 저장하기
 	public static void SerializeObject(string path, object obj, Type type) {
-		TextWriter txtWriter = new StreamWriter(path, false, System.Text.Encoding.UTF8);
+		MemoryStream memStream = new MemoryStream();
+		TextWriter txtWriter = new StreamWriter(memStream, System.Text.Encoding.UTF8);
 		try {
 			XmlSerializerNamespaces n = new XmlSerializerNamespaces();
 			// Mapping an empty prefix to an empty namespace keeps the default xmlns attributes out
@@ -40,9 +41,12 @@ public class UtilXML {
 			n.Add(string.Empty, string.Empty);
 			XmlSerializer srl = new XmlSerializer(type);
 			srl.Serialize(txtWriter, obj, n);
+			txtWriter.Flush();
+			File.WriteAllBytes(path, memStream.ToArray());
 		}
 		catch(Exception e) {
 			Debug.LogWarning(e.ToString());
+			m_ErrorMassage = e.ToString();
 		}
 		finally {
 			txtWriter.Close();
@@ -54,6 +58,7 @@ public class UtilXML {
 		object result = null;
 		StringReader strReader = null;
 		XmlTextReader xmlReader = null;
+		m_ErrorMassage = string.Empty;
 		
 		try {
 			strReader = new StringReader(text);
@@ -75,8 +80,7 @@ public class UtilXML {
 			strReader = null;
 		}
 		
-		// Any message already recorded, including one from an earlier load, makes this return
-		// null, because nothing here clears it.
+		// Any message recorded during this call makes this return null.
 		if(string.IsNullOrEmpty(m_ErrorMassage)) {
 			return result;
 		}
