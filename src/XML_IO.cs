@@ -59,12 +59,13 @@ public class XML_IO : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Overwrites the file at path. Errors are only logged, so a failed write can leave the file
-	/// empty or partly written.
+	/// Overwrites the file at path once the whole text is written. A failed write leaves the file
+	/// as it was; the reason is kept for GetErrorMassage.
 	/// </summary>
 	public static void SerializeObject(string path, object obj, Type type)
 	{
-		using(TextWriter textWriter = new StreamWriter(path, false, Encoding.UTF8))
+		MemoryStream memoryStream = new MemoryStream();
+		using(TextWriter textWriter = new StreamWriter(memoryStream, Encoding.UTF8))
 		{
 			try
 			{	
@@ -75,10 +76,13 @@ public class XML_IO : MonoBehaviour {
 				
 				XmlSerializer serializer = new XmlSerializer(type);
 				serializer.Serialize(textWriter, obj, ns);
+				textWriter.Flush();
+				File.WriteAllBytes(path, memoryStream.ToArray());
 			}
 			catch(Exception e)
 			{
 				Debug.LogWarning(e.ToString());
+				m_ErrorMassage = e.ToString();
 			}
 			finally
 			{	
@@ -88,14 +92,15 @@ public class XML_IO : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns null whenever the shared error text is non-empty, including an error left over from
-	/// an earlier call, so a good parse can still come back null.
+	/// Returns null when this call fails to parse the text; the reason is added to the shared
+	/// error text.
 	/// </summary>
 	public static object DeserializeObjectFromString(string source, string text, Type _type)
 	{
 		object _object = null;
 		StringReader stringReader = null;
 		XmlTextReader xmlReader = null;
+		bool failed = false;
 		
 		try
 		{
@@ -112,6 +117,7 @@ public class XML_IO : MonoBehaviour {
 			// Errors are appended here rather than replacing the text, so they build up across
 			// calls.
 			m_ErrorMassage += e.ToString();
+			failed = true;
 		}
 		finally
 		{
@@ -124,7 +130,7 @@ public class XML_IO : MonoBehaviour {
 			stringReader = null;
 		}
 		
-		if(string.IsNullOrEmpty(m_ErrorMassage))
+		if(!failed)
 		return _object;
 		
 		// Tags the error with the caller's label, e.g. "…::horse.xml".
