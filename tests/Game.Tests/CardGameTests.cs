@@ -95,28 +95,44 @@ public class CardGameTests
 		return (int.Parse(face.Substring(face.LastIndexOf('_') + 1)) - 1) / 2;
 	}
 
+	/// <summary>Spins to a win and doubles it up on a higher card; gives the slot win.</summary>
+	static long WinADouble(GameHarness game, FrameSubSlot slot)
+	{
+		SpinToWin(game);
+		long won = GameHarness.Find<SlotMachine>(Slot + "/SlotMachine").m_slotResultData.reward;
+		UnityEngine.Random.InitState(1); // the first draw, the round's outcome, falls in the win band
+		Player.Send(Slot, "OnClickDouble");
+		Assert.Equal(SlotState.HIGHLOW_READY, slot.m_state);
+		game.RunUntil(() => false, 1f);
+		Player.Send(Slot, "OnClickDoubleUp");
+		Assert.True(game.RunUntil(() => slot.m_state == SlotState.HIGHLOW_WIN, 10f));
+		return won;
+	}
+
 	[Fact]
 	public void HighLowWinMultipliesTheSlotWinByTheRate()
 	{
 		using (GameHarness game = new GameHarness())
 		{
 			Enter(game, "2_slot");
-			FrameSubSlot slot = SpinToWin(game);
-			long won = GameHarness.Find<SlotMachine>(Slot + "/SlotMachine").m_slotResultData.reward;
+			FrameSubSlot slot = GameHarness.Find<FrameSubSlot>(Slot);
+			long won = WinADouble(game, slot);
 			long before = UserData.instance.mMoney;
-
-			UnityEngine.Random.InitState(1); // the first draw, the round's outcome, falls in the win band
-			Player.Send(Slot, "OnClickDouble");
-			Assert.Equal(SlotState.HIGHLOW_READY, slot.m_state);
-			game.RunUntil(() => false, 1f);
-			Player.Send(Slot, "OnClickDoubleUp");
-			Assert.True(game.RunUntil(() => slot.m_state == SlotState.HIGHLOW_WIN, 10f));
 			Assert.Equal("WIN", GameHarness.Label(Slot + "/HighLowMachine/label_message"));
 			Assert.True(Number(Slot + "/HighLowMachine/card_0") > Number(Slot + "/HighLowMachine/card_1"), "the card drawn is not higher");
 
 			Player.Send(Slot, "OnClickDoublePayout");
 			Assert.Equal(before + won * 2, UserData.instance.mMoney);
 			Assert.Equal(SlotState.SLOT_READY, slot.m_state);
+
+			// A double win is paid out too when the player goes home to the lobby, which asks first.
+			won = WinADouble(game, slot);
+			before = UserData.instance.mMoney;
+			Player.Send("RootMain", "OnClickHome");
+			Player.Run(0.5f);
+			Player.Send("RootMain/FrameModalAlert(Clone)", "OnConfirm");
+			Assert.True(game.RunUntil(() => RootData.instance.isLobbyRoom, 30f), "the lobby did not open");
+			Assert.Equal(before + won * 2, UserData.instance.mMoney);
 		}
 	}
 
@@ -137,16 +153,30 @@ public class CardGameTests
 			Assert.Equal(before - 2 * bet, UserData.instance.mMoney);
 			Assert.Equal("Click cards to hold and then click DRAW.", GameHarness.Label(Poker + "/label_descript"));
 
-			// The game's own fixed hand (A, 10, J, Q, K of mixed suits), held whole and drawn.
+			// Keypad0, the game's fixed-hand test hook, forces no hand while cheat keys are off.
 			Player.Key(KeyCode.Keypad0);
-			Assert.True(game.RunUntil(() => GameHarness.Label(Poker + "/label_descript") == "Straight win!!!", 10f));
-			long paid = (long)MgrTable.GetValue<VideopokerPayTableData>("name", "Straight").pay * 2 * bet;
-			game.RunUntil(() => false, 1f);
+			game.RunUntil(() => false, 3f);
+			Assert.Equal("Click cards to hold and then click DRAW.", GameHarness.Label(Poker + "/label_descript"));
+
+			// Draw, and deal again until a hand wins; the win names its rank.
+			int hands = 1;
+			Player.Send(Poker, "OnClickDraw");
+			game.RunUntil(() => false, 3f);
+			for (; hands < 80 && GameHarness.Label(Poker + "/label_winpaid") == "0"; hands++)
+			{
+				Player.Send(Poker, "OnClickDeal");
+				game.RunUntil(() => false, 2.5f);
+				Player.Send(Poker, "OnClickDraw");
+				game.RunUntil(() => false, 3f);
+			}
+			string descript = GameHarness.Label(Poker + "/label_descript");
+			Assert.EndsWith(" win!!!", descript);
+			long paid = (long)MgrTable.GetValue<VideopokerPayTableData>("name", descript.Replace(" win!!!", "")).pay * 2 * bet;
 			Assert.Equal(UtilString.CommaFormat(paid.ToString()), GameHarness.Label(Poker + "/label_winpaid"));
 
 			Player.Send(Poker, "OnClickPayout");
 			game.RunUntil(() => false, 0.5f);
-			Assert.Equal(before - 2 * bet + paid, UserData.instance.mMoney);
+			Assert.Equal(before - hands * 2 * bet + paid, UserData.instance.mMoney);
 			Assert.Equal("0", GameHarness.Label(Poker + "/label_winpaid"));
 		}
 	}
