@@ -48,11 +48,10 @@ public class FrameModalRaceDetail : FrameBase {
     }
     
     public void Refresh() {
-        // The title reads m_CurrentRaceData, so it is only set when that is non-null.
-        if(RootData.instance.m_CurrentRaceData != null)
+        // The title and the items read m_CurrentRaceData, so they are only set when it is non-null.
+        if(RootData.instance.m_CurrentRaceData != null) {
             transform.Find("label_title").GetComponent<UILabel>().text = "RACE " + (RootData.instance.m_CurrentRaceData.idx + 1) + " - " + RootData.instance.m_CurrentRaceData.distance + "m";
         
-        if(RootData.instance.m_CurrentRaceData != null) {
             for(int i = 0; i < ITEM_COUNT; i++) {
                 // Only the first horseEntryCount items are filled from the first raceInfo entry;
                 // the rest of the pool is hidden.
