@@ -138,6 +138,20 @@ public class CardGameTests
 
 	// ---- video poker ----
 
+	/// <summary>Deals and draws five new cards until a hand wins; gives the hands dealt.</summary>
+	static int DealUntilAWin(GameHarness game)
+	{
+		int hands = 0;
+		for (; hands < 80 && GameHarness.Label(Poker + "/label_winpaid") == "0"; hands++)
+		{
+			Player.Send(Poker, "OnClickDeal");
+			game.RunUntil(() => false, 2.5f);
+			Player.Send(Poker, "OnClickDraw");
+			game.RunUntil(() => false, 3f);
+		}
+		return hands;
+	}
+
 	[Fact]
 	public void VideopokerHandIsPaidByItsRank()
 	{
@@ -159,16 +173,9 @@ public class CardGameTests
 			Assert.Equal("Click cards to hold and then click DRAW.", GameHarness.Label(Poker + "/label_descript"));
 
 			// Draw, and deal again until a hand wins; the win names its rank.
-			int hands = 1;
 			Player.Send(Poker, "OnClickDraw");
 			game.RunUntil(() => false, 3f);
-			for (; hands < 80 && GameHarness.Label(Poker + "/label_winpaid") == "0"; hands++)
-			{
-				Player.Send(Poker, "OnClickDeal");
-				game.RunUntil(() => false, 2.5f);
-				Player.Send(Poker, "OnClickDraw");
-				game.RunUntil(() => false, 3f);
-			}
+			int hands = 1 + DealUntilAWin(game);
 			string descript = GameHarness.Label(Poker + "/label_descript");
 			Assert.EndsWith(" win!!!", descript);
 			long paid = (long)MgrTable.GetValue<VideopokerPayTableData>("name", descript.Replace(" win!!!", "")).pay * 2 * bet;
@@ -188,14 +195,7 @@ public class CardGameTests
 		{
 			Enter(game, "5_videopoker", 600000, 1);
 			FrameSubVideopoker poker = GameHarness.Find<FrameSubVideopoker>(Poker);
-			// Deal and draw five new cards until a hand wins.
-			for (int hand = 0; hand < 80 && GameHarness.Label(Poker + "/label_winpaid") == "0"; hand++)
-			{
-				Player.Send(Poker, "OnClickDeal");
-				game.RunUntil(() => false, 2.5f);
-				Player.Send(Poker, "OnClickDraw");
-				game.RunUntil(() => false, 3f);
-			}
+			DealUntilAWin(game);
 			Assert.NotEqual("0", GameHarness.Label(Poker + "/label_winpaid"));
 			long money = UserData.instance.mMoney;
 
