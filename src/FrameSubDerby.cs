@@ -203,9 +203,9 @@ public class FrameSubDerby : FrameBase
 		m_doubleView.gameObject.SetActive( false );
 		m_trioView.gameObject.SetActive( false );
 
-		// Passing m_nextRefreshTime makes the newly shown view use the time already scheduled for
-		// the next refresh.
-		RefreshBetRate( m_nextRefreshTime );
+		// The newly shown view takes the time of the last refresh, one interval before the next
+		// one, so the schedule stays where it was.
+		RefreshBetRate( m_nextRefreshTime - GameDefine.BETTING_RATE_REFRESH_TIME );
 		BaseSingleton<MgrSound>.Instance.PlaySound(CommonSound.COMMON_CLICK_1, SoundLayer.Game,
 			SoundTag.Derby, false, 1f);
 
@@ -226,7 +226,7 @@ public class FrameSubDerby : FrameBase
 		m_doubleView.gameObject.SetActive( true );
 		m_trioView.gameObject.SetActive( false );
 
-		RefreshBetRate( m_nextRefreshTime );
+		RefreshBetRate( m_nextRefreshTime - GameDefine.BETTING_RATE_REFRESH_TIME );
 		BaseSingleton<MgrSound>.Instance.PlaySound(CommonSound.COMMON_CLICK_1, SoundLayer.Game,
 			SoundTag.Derby, false, 1f);
 
@@ -246,7 +246,7 @@ public class FrameSubDerby : FrameBase
 		m_doubleView.gameObject.SetActive( false );
 		m_trioView.gameObject.SetActive( true );
 
-		RefreshBetRate( m_nextRefreshTime );
+		RefreshBetRate( m_nextRefreshTime - GameDefine.BETTING_RATE_REFRESH_TIME );
 		BaseSingleton<MgrSound>.Instance.PlaySound(CommonSound.COMMON_CLICK_1, SoundLayer.Game,
 			SoundTag.Derby, false, 1f);
 

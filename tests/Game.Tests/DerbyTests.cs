@@ -133,6 +133,23 @@ public class DerbyTests
 	}
 
 	[Fact]
+	public void SwitchingBetViewsKeepsTheOddsOfTheLastRefresh()
+	{
+		using (GameHarness game = new GameHarness())
+		{
+			OpenBetting(game, GameDefine.BETTING_WAIT_TIME / 2);
+			string rate = Derby + "/SingleView/BetSingleListItem_0/label_bet_rate";
+			string shown = GameHarness.Label(rate);
+			for (int i = 0; i < 6; i++)
+			{
+				Player.Send(Derby, "OnDoubleView");
+				Player.Send(Derby, "OnSingleView");
+			}
+			Assert.Equal(shown, GameHarness.Label(rate));
+		}
+	}
+
+	[Fact]
 	public void RaceDetailOpensWithTheRacesHorses()
 	{
 		using (GameHarness game = new GameHarness())
