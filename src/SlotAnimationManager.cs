@@ -470,11 +470,13 @@ public class SlotAnimationManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// lineCount is not used; the line sprites set here are then hidden again by
-    /// ResetCorrectAnimation.
+    /// lineCount is not used; the win animation is reset first, then the line sprites of the
+    /// bet lines are shown.
     /// </summary>
     public void SetCorrectLine(int lineCount, int betLine)
     {
+        ResetCorrectAnimation();
+
         for(int index = 0;index<m_correctItems.Count;index++)
         {
             Transform item  = m_correctItems[index].transform;
@@ -500,9 +502,5 @@ public class SlotAnimationManager : MonoBehaviour {
 
             item.gameObject.SetActive(open);
         }
-
-
-
-        ResetCorrectAnimation();
     }
 }

@@ -88,6 +88,23 @@ public class CardGameTests
 		}
 	}
 
+	[Fact]
+	public void SlotLineButtonShowsTheLinesBetOn()
+	{
+		using (GameHarness game = new GameHarness())
+		{
+			Enter(game, "2_slot");
+			Player.Send(Slot, "OnClickLine");
+			Player.Send(Slot, "OnClickLine");
+			Assert.Equal("2", GameHarness.Label(Slot + "/label_lineCount"));
+			for (int line = 0; line < 5; line++)
+			{
+				GameObject sprite = Player.FindPath(Slot + "/AnimationManager/item_" + line + "/sprite_line");
+				Assert.Equal(line < 2, sprite is not null && sprite.activeInHierarchy);
+			}
+		}
+	}
+
 	/// <summary>A high-low card's number, 1 (ace) to 13, from its face (Fullsizecards_03, _05, .. _27).</summary>
 	static int Number(string card)
 	{
