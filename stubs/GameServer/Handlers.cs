@@ -9,7 +9,8 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		public int JoinGold = 100000, JoinCash = 10, JoinTickets = 5;
+		public long JoinGold = 100000;
+		public int JoinCash = 10, JoinTickets = 5;
 		public const int LinkRewardTickets = 30, InviteRewardTickets = 1, InviteDailyLimit = 10, CashSpinPrice = 1;
 		public const string PackageSku = "package_1";
 		/// <summary>Off: every purchase is refused. Only a test's own code switches it on, on the server it made.</summary>

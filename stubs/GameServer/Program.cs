@@ -15,7 +15,7 @@ namespace GameServer
 			using (Server server = new Server(port, args.Length > 1 ? args[1] : null))
 			{
 				string joinGold = Environment.GetEnvironmentVariable("GAME_JOIN_GOLD");
-				if (!string.IsNullOrEmpty(joinGold)) server.JoinGold = int.Parse(joinGold);
+				if (!string.IsNullOrEmpty(joinGold)) server.JoinGold = long.Parse(joinGold);
 				server.Start();
 				Console.WriteLine("GameServer stand-in listening at " + server.BaseUrl);
 				Thread.Sleep(Timeout.Infinite);
