@@ -273,8 +273,7 @@ public class BettingDoubleListItem : MonoBehaviour
             m_bettingData.number[0].Add(m_number2);
         }
 
-        // The stake is cut to int here while the full long amount is taken from the money below.
-        m_bettingData.money += (int)betMoney;
+        m_bettingData.money += betMoney;
 
         // 베팅 정보 저장
         UserData.instance.AddBettingData(m_bettingData);

@@ -319,9 +319,8 @@ public class BettingSingleListItem : MonoBehaviour
 			m_bettingData.number[0].Add(m_number);
 		}
 
-		// Stakes accumulate on the same record; the sum is cast to int, so totals above int range
-		// wrap.
-		m_bettingData.money = (int)(m_bettingData.money + raceBetCount);
+		// Stakes accumulate on the same record.
+		m_bettingData.money = m_bettingData.money + raceBetCount;
 		UserData.instance.AddBettingData(m_bettingData); // Necessary Data
 
 

@@ -248,7 +248,7 @@ public class BettingTrioListItem : MonoBehaviour
 			m_bettingData.number[0].Add(m_number3);
 		}
 
-		m_bettingData.money = (int)(m_bettingData.money + raceBetCount);
+		m_bettingData.money = m_bettingData.money + raceBetCount;
 		UserData.instance.AddBettingData(m_bettingData); // Necessary Data
 
 		RootData.instance.m_RootView.Notify(NOTIFICATION_TYPE.BettingUpdate);

@@ -184,7 +184,7 @@ public class BettingData {
 	public double endDate;
 	public int type;
 	public List<List<int>> number;
-	public int money;
+	public long money;
 	public string betRate;
 }
 

@@ -131,10 +131,10 @@ public class FrameSubRacing : FrameBase
 				{
 					if( data.Value.number[0][0] == raceData.result.ranks[0] )
 					{
-						// Payout is stake times odds, truncated to int. Example: 1000 at 2.5 odds
+						// Payout is stake times odds, cut to a whole number. Example: 1000 at 2.5 odds
 						// pays 2500. Later bets of the same type overwrite earlier ones, they do
 						// not add up.
-						m_singleReward = (int)( data.Value.money * raceData.result.single_ );
+						m_singleReward = (long)( data.Value.money * raceData.result.single_ );
 						m_singleMaxBet = raceData.result.single_;
 					}
 				}
@@ -145,7 +145,7 @@ public class FrameSubRacing : FrameBase
 					if( data.Value.number[0][0] == raceData.result.ranks[0] && data.Value.number[0][1] == raceData.result.ranks[1] ||
 						data.Value.number[0][0] == raceData.result.ranks[1] && data.Value.number[0][1] == raceData.result.ranks[0] )
 					{
-						m_doubleReward = (int)( data.Value.money * raceData.result.double_ );
+						m_doubleReward = (long)( data.Value.money * raceData.result.double_ );
 						m_doubleMaxBet = raceData.result.double_;
 					}
 				}
@@ -169,7 +169,7 @@ public class FrameSubRacing : FrameBase
 						{
 							reward = 999.9;
 						}
-						m_trioReward = (int)( data.Value.money * reward );
+						m_trioReward = (long)( data.Value.money * reward );
 						m_trioMaxBet = reward;
 					}
 				}

@@ -104,8 +104,8 @@ public class DerbyTests
 	{
 		using (GameHarness game = new GameHarness())
 		{
-			// A Platinum account, whose fifth stake is ALL IN, with no refill left today.
-			game.Store(new GameServer.Account { Gold = 60000000, RoomClass = 3, RefillCount = GameDefine.REFILL_MONEY_COUNT, Day = game.Server.Now.Date });
+			// A Diamond account with more gold than an int holds, whose fifth stake is ALL IN, with no refill left today.
+			game.Store(new GameServer.Account { Gold = 3000000000, RoomClass = 4, RefillCount = GameDefine.REFILL_MONEY_COUNT, Day = game.Server.Now.Date });
 			// The piggy bank already holds what an earlier session saved on this device.
 			const long saved = 5000;
 			EncryptedPlayerPrefs.SetString(UserData.LOCAL_PIG_MONEY, saved.ToString());
@@ -115,6 +115,7 @@ public class DerbyTests
 			Player.Send(Derby + "/SingleView/BetSingleListItem_0", "OnClickBetting");
 			Player.Send(Modal, "OnClickBetting", Modal + "/content/4_BtnBetting");
 			Assert.Equal(0, UserData.instance.mMoney);
+			Assert.Equal(gold, UserData.instance.m_dicBettingData[race.endDate.ToString()].Values.Single().money);
 			Assert.Equal(saved + (long)(UserData.instance.MyVipLevelTableData.type2 * gold), UserData.instance.getPigMoney());
 
 			// With no gold left the next bet brings the need-money prompt and closes the modal, the row unmarked.
