@@ -67,9 +67,16 @@ public class RecycleScrollView_old123 : MonoBehaviour
 			}
 		}
 
-		// The reused row takes the data index after the last row's one; this reads the last slot,
-		// which must not be null.
-		PrepareItemWidthIndex(data, (int)m_inActiveList[m_inActiveList.Count - 1].m_dataIndex + 1, data.m_dataIndex);
+		// The reused row takes the data index after the last row's one; when no data is left for it
+		// (an empty last slot, or the last row shows the last data), it goes back to the pool.
+		RecycleListItem lastItem = m_inActiveList[m_inActiveList.Count - 1];
+		if (lastItem == null || lastItem.m_dataIndex + 1 >= m_dataList.Count)
+		{
+			SetPool(data);
+			return;
+		}
+		data.m_itemNumber = m_inActiveList.Count;
+		PrepareItemWidthIndex(data, (int)lastItem.m_dataIndex + 1, data.m_dataIndex);
 
 		RePosition(data, data.m_itemNumber);
 		// Appended after the shifted rows, so it becomes the last slot again.
@@ -188,7 +195,7 @@ public class RecycleScrollView_old123 : MonoBehaviour
 			}
 			else
 			{
-				item.transform.localPosition += new Vector3(m_viewSize*m_cellHeight, 0, 0);
+				item.transform.localPosition -= new Vector3(m_viewSize*m_cellHeight, 0, 0);
 			}
 		}
 		else
@@ -199,18 +206,18 @@ public class RecycleScrollView_old123 : MonoBehaviour
 			}
 			else
 			{
-				item.transform.localPosition -= new Vector3(m_viewSize*m_cellHeight, 0, 0);
+				item.transform.localPosition += new Vector3(m_viewSize*m_cellHeight, 0, 0);
 			}
 		}
 
 		item.m_dataIndex = newIndex;
 		PopulateItemWidthIndex(item, newIndex);
 
-		// When newIndex is already tracked, it is pointed at this row's slot and the old key stays
-		// in the table.
+		// When newIndex is already tracked (RemoveData), it is pointed at this row's slot; the old
+		// key stays in the table, as it now names the row that moved up into the removed one's slot.
 		if (m_dataTracker.ContainsKey(newIndex))
 		{
-			m_dataTracker[newIndex] = (int)m_dataTracker[oldIndex];
+			m_dataTracker[newIndex] = item.m_itemNumber;
 		}
 		else
 		{
@@ -283,7 +290,7 @@ public class RecycleScrollView_old123 : MonoBehaviour
 		}
 		else
 		{
-			m_viewSize = (int)(m_scrollView.panel.baseClipRegion.w / m_cellHeight) + m_extraBuffer;
+			m_viewSize = (int)(m_scrollView.panel.baseClipRegion.z / m_cellHeight) + m_extraBuffer;
 		}
 
 		for (int i = 0; i < m_viewSize; i++)
@@ -318,6 +325,7 @@ public class RecycleScrollView_old123 : MonoBehaviour
 	/// </summary>
 	private void SetPool(RecycleListItem item)
 	{
+		item.gameObject.SetActive(false);
 		m_inActiveList.Remove(item);
 		m_inActiveList.Add(null);
 		m_deActiveList.Add(item);
